@@ -1,0 +1,46 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Calranex.ClickToCall.Common.Core
+{
+    /// <summary>
+    /// Exception thrown when a call control operation fails.
+    /// </summary>
+    [Serializable]
+    public class CallControlException : Exception
+    {
+        /// <summary>
+        /// Used only by the parameterless constructor.
+        /// </summary>
+        private const string DEFAULT_ERROR = "A call control related error has ocurred";
+
+        /// <summary>
+        /// Constructor, uses default error message.
+        /// </summary>
+        public CallControlException() : base(DEFAULT_ERROR) { }
+
+        /// <summary>
+        /// Constructor. Alow exception to be thrown with custom message.
+        /// </summary>
+        /// <param name="message"></param>
+        public CallControlException(string message)
+            : base(message)
+        { }
+
+        /// <summary>
+        /// Constructor. Alow exception to be thrown with custom message.
+        /// </summary>
+        /// <param name="message"></param>
+        /// <param name="inner"></param>
+        public CallControlException(string message, Exception inner)
+            : base(message, inner)
+        { }
+
+        /// <summary>
+        /// Serializable exceptions need this constructor so the runtime can rebuild them after
+        /// serialization, e.g. across an AppDomain or remoting boundary.
+        /// </summary>
+        public CallControlException(SerializationInfo info, StreamingContext context)
+            : base(info, context) { }
+    }
+}

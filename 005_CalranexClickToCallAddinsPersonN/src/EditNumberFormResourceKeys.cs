@@ -1,0 +1,30 @@
+namespace Calranex.ClickToCall.Addins.PersonName
+{   
+     /// <summary>
+     /// Keys into the EditNumberForm resource set; each value must match a resource name there.
+     /// </summary>
+     class EditNumberFormResourceKeys
+    {
+         public EditNumberFormResourceKeys()
+         {
+         }
+
+        /// <summary>
+        /// Prefix of every key, e.g. CANCEL is "EditNumberForm.CANCEL". Changing it renames all of
+        /// them.
+        /// </summary>
+        public static string root = "EditNumberForm";
+
+		public static string CONTACT_DETAILS_LABEL = 
+			root + ".CONTACT_DETAILS_LABEL";
+		public static string EDIT_PHONE_NUMBER_TITLE = 
+			root + ".EDIT_PHONE_NUMBER_TITLE";
+		public static string CANCEL = root + ".CANCEL";
+		public static string OK = root + ".OK";
+		public static string TYPE_PHONE_NUMBER = 
+			root + ".TYPE_PHONE_NUMBER";
+		public static string CALL_THIS_NUMBER = 
+			root + ".CALL_THIS_NUMBER";
+
+    }
+}
