@@ -45,7 +45,7 @@ namespace Calranex.ClickToCall.Common.WebDialer {
             WebDialerResponse resp = new WebDialerResponse();
             // Preset to failed so that the catch path returns a failure code along with the
             // exception message.
-            resp.code = WDRC_CALL.WDRC_CALL_FAILED;
+            resp.code = WDRC_CALL.WS_EXCEPTION;
             // A null cred or prof throws here, outside the try, and reaches the caller.
             Credential webDialCred = new Credential();
             webDialCred.userID = cred.userId;
@@ -73,7 +73,7 @@ namespace Calranex.ClickToCall.Common.WebDialer {
         public WebDialerResponse EndCall(WebDialerCredential cred, WebDialerProfile prof)
         {
             WebDialerResponse resp = new WebDialerResponse();
-            resp.code = WDRC_CALL.WDRC_CALL_FAILED;
+            resp.code = WDRC_CALL.WS_EXCEPTION;
             Credential webDialCred = new Credential();
             webDialCred.userID = cred.userId;
             webDialCred.password = cred.password;
@@ -98,7 +98,7 @@ namespace Calranex.ClickToCall.Common.WebDialer {
         public WebDialerProfileResponse GetProfile(WebDialerCredential cred, String userId)
         {
             WebDialerProfileResponse resp = new WebDialerProfileResponse();
-            resp.code = WDRC_GETPROFILE.WDRC_GETPROFILE_FAILED;
+            resp.code = WDRC_GETPROFILE.WS_EXCEPTION;
             Credential webDialCred = new Credential();
             webDialCred.userID = cred.userId;
             webDialCred.password = cred.password;
@@ -109,7 +109,7 @@ namespace Calranex.ClickToCall.Common.WebDialer {
                 resp.description = webDialResp.description;
                 // Devices are filled only on OK with a non-empty list. Otherwise this method
                 // leaves them unset.
-                if (resp.code == WDRC_GETPROFILE.WDRC_GETPROFILE_OK)
+                if (resp.code == WDRC_GETPROFILE.SUCCESS)
                 {
                     if (webDialResp.deviceInfoList != null && webDialResp.deviceInfoList.Length > 0)
                     {
