@@ -171,7 +171,7 @@ namespace Calranex.ClickToCall.ClickToCall
             ipcCommander.onGetProfile += new OnGetProfile(ipcCommander_getProfile);
 
             outboundCalls = new OutboundCalls();
-            outboundCalls.onOutboundCallsChanged += new OnOutboundCallsChanged(outboundCalls_onOutboundCallsChanged);
+            outboundCalls.onOutboundCallsChanged += new OutboundCalls.OnOutboundCallsChanged(outboundCalls_onOutboundCallsChanged);
 
             // notify manager
             NotifierManager = NotifyManager.Instance;
@@ -484,6 +484,7 @@ namespace Calranex.ClickToCall.ClickToCall
         [STAThread]
         static void Main(string[] args)
         {
+            log4net.Config.XmlConfigurator.Configure(new Uri(Assembly.GetExecutingAssembly().EscapedCodeBase + ".config"));
             if (log.IsDebugEnabled) log.Debug("Click to call starting: entered Main()");
 
             CheckIfDotNetInstalled();
@@ -1513,7 +1514,7 @@ namespace Calranex.ClickToCall.ClickToCall
 
 
                 WebDialerResponse wdr = dialer.MakeCall(dialStr);
-                if (wdr.code != WDRC_CALL.WDRC_CALL_SUCCESS)
+                if (wdr.code != WDRC_CALL.SUCCESS)
                 {
                     if (log.IsErrorEnabled)
                         log.Error("make call failure through WD - " + wdr.code);
@@ -1522,41 +1523,41 @@ namespace Calranex.ClickToCall.ClickToCall
 
                     switch (wdr.code)
                     {
-                        case WDRC_CALL.WDRC_CALL_ERROR_1:
+                        case WDRC_CALL.CALL_FAILURE_ERROR:
                             errorString = WD_ERROR_1;
                             if (settings.emDevice)
                             {
                                 errorString = emErrorString;
                             }
                             break;
-                        case WDRC_CALL.WDRC_CALL_ERROR_2:
+                        case WDRC_CALL.AUTH_ERROR:
                             errorString = WD_ERROR_2;
                             break;
 
-                        case WDRC_CALL.WDRC_CALL_ERROR_3:
+                        case WDRC_CALL.NO_AUTH_PROXY_RIGHTS:
                             errorString = WD_ERROR_3;
                             break;
 
-                        case WDRC_CALL.WDRC_CALL_ERROR_4:
+                        case WDRC_CALL.DIRECTORY_ERROR:
                             errorString = WD_ERROR_4;
                             break;
 
-                        case WDRC_CALL.WDRC_CALL_ERROR_5:
+                        case WDRC_CALL.NO_DEVICE_OR_PARAMS_ERROR:
                             errorString = WD_ERROR_5;
                             break;
 
-                        case WDRC_CALL.WDRC_CALL_ERROR_6:
+                        case WDRC_CALL.SERVICE_UNAVAILABLE:
                             errorString = WD_ERROR_6;
                             break;
 
-                        case WDRC_CALL.WDRC_CALL_ERROR_7:
+                        case WDRC_CALL.DESTINATION_NOT_REACHED:
                             errorString = WD_ERROR_7;
                             break;
 
-                        case WDRC_CALL.WDRC_CALL_ERROR_8:
+                        case WDRC_CALL.SERVICE_ERROR:
                             errorString = WD_ERROR_8;
                             break;
-                        case WDRC_CALL.WDRC_CALL_ERROR_9:
+                        case WDRC_CALL.SERVICE_OVERLOADED:
                             errorString = WD_ERROR_9;
                             break;
 
@@ -1627,7 +1628,7 @@ namespace Calranex.ClickToCall.ClickToCall
 
             WebDialerProfileResponse wdr = dialer.GetProfile();
 
-            if (wdr.code != WDRC_GETPROFILE.WDRC_GETPROFILE_SUCCESS)
+            if (wdr.code != WDRC_GETPROFILE.SUCCESS)
             {
                 if (log.IsErrorEnabled)
                     log.Error("get Profile through WD - " + wdr.code);
@@ -1637,27 +1638,27 @@ namespace Calranex.ClickToCall.ClickToCall
 
                 switch (wdr.code)
                 {
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_1:
+                    case WDRC_GETPROFILE.NO_DEVICE:
                         errorString = WD_ERROR_1;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_2:
+                    case WDRC_GETPROFILE.AUTH_ERROR:
                         errorString = WD_ERROR_2;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_3:
+                    case WDRC_GETPROFILE.NO_AUTH_PROXY_RIGHTS:
                         errorString = WD_ERROR_3;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_4:
+                    case WDRC_GETPROFILE.DIRECTORY_ERROR:
                         errorString = WD_ERROR_4;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_5:
+                    case WDRC_GETPROFILE.SERVICE_UNAVAILABLE:
                         errorString = WD_ERROR_5;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_6:
+                    case WDRC_GETPROFILE.SERVICE_OVERLOADED:
                         errorString = WD_ERROR_9;
                         break;
 
@@ -1684,7 +1685,7 @@ namespace Calranex.ClickToCall.ClickToCall
                 log.Info("getProfile call through WD");
 
             WebDialerProfileResponse wdr = dialer.GetProfile(username, password);
-            if (wdr.code != WDRC_GETPROFILE.WDRC_GETPROFILE_SUCCESS)
+            if (wdr.code != WDRC_GETPROFILE.SUCCESS)
             {
                 if (log.IsErrorEnabled)
                     log.Error("get Profile through WD - " + wdr.code);
@@ -1695,27 +1696,27 @@ namespace Calranex.ClickToCall.ClickToCall
 
                 switch (wdr.code)
                 {
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_1:
+                    case WDRC_GETPROFILE.NO_DEVICE:
                         errorString = WD_ERROR_1;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_2:
+                    case WDRC_GETPROFILE.AUTH_ERROR:
                         errorString = WD_ERROR_2;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_3:
+                    case WDRC_GETPROFILE.NO_AUTH_PROXY_RIGHTS:
                         errorString = WD_ERROR_3;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_4:
+                    case WDRC_GETPROFILE.DIRECTORY_ERROR:
                         errorString = WD_ERROR_4;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_5:
+                    case WDRC_GETPROFILE.SERVICE_UNAVAILABLE:
                         errorString = WD_ERROR_5;
                         break;
 
-                    case WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_6:
+                    case WDRC_GETPROFILE.SERVICE_OVERLOADED:
                         errorString = WD_ERROR_9;
                         break;
 
@@ -1726,7 +1727,7 @@ namespace Calranex.ClickToCall.ClickToCall
                 this.BeginInvoke(edel, errorString);
             }
 
-            if (wdr.code == WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_2 || wdr.code == WDRC_GETPROFILE.WDRC_GETPROFILE_ERROR_7)
+            if (wdr.code == WDRC_GETPROFILE.AUTH_ERROR || wdr.code == WDRC_GETPROFILE.WS_EXCEPTION)
             {
                 result = false;
             }

@@ -2,15 +2,12 @@ using Calranex.ClickToCall.Common;
 using i18n = Calranex.ClickToCall.Common.i18n;
 using Calranex.ClickToCall.Common.Core;
 using Calranex.ClickToCall.Common.WebDialer;
-using Calranex.ClickToCall.Communicator;
 using Calranex.ClickToCall.Controls;
 using log4net;
 using System;
 using System.ServiceModel;
 using System.Windows.Forms;
 using Calranex.ClickToCall.Common.CCMCIP;
-using Calranex.ClickToCall.Common.CCMCIP.Model;
-using Soap = Calranex.ClickToCall.Common.CCMCIP.Model.Soap;
 
 namespace Calranex.ClickToCall.ClickToCall
 {

@@ -56,26 +56,26 @@ namespace Calranex.ClickToCall.ClickToCall
             String companyName = "unspecified";
             // Each optional field takes its first occurrence only; a missing company becomes
             // "unspecified", other missing fields become empty strings.
-            if (flatmap.Contains(IpcCommandMessageId.COMPANY)) companyName = flatmap.Find(IpcCommandMessageId.COMPANY, 1).dataValue as string;
+            if (flatmap.Contains(IClickToCall_Params.CLIENT_TYPE)) companyName = flatmap.Find(IClickToCall_Params.CLIENT_TYPE, 1).dataValue as string;
 
             String domainName = String.Empty;
-            if (flatmap.Contains(IpcCommandMessageId.DOMAIN)) domainName = flatmap.Find(IpcCommandMessageId.DOMAIN, 1).dataValue as string;
+            if (flatmap.Contains(IClickToCall_Params.REQUEST_TIME)) domainName = flatmap.Find(IClickToCall_Params.REQUEST_TIME, 1).dataValue as string;
 
             UTF8Encoding enc = new UTF8Encoding();
 
             String intoUtf = String.Empty;
             // INTO, FROM and SUBJECT arrive as UTF-8 byte arrays, not strings, so they must be
             // decoded here.
-            if (flatmap.Contains(IpcCommandMessageId.INTO)) intoUtf = enc.GetString(flatmap.Find(IpcCommandMessageId.INTO, 1).dataValue as Byte[]);
+            if (flatmap.Contains(IClickToCall_Params.PHONE_NUMBER)) intoUtf = enc.GetString(flatmap.Find(IClickToCall_Params.PHONE_NUMBER, 1).dataValue as Byte[]);
 
             String fromUtf = String.Empty;
-            if (flatmap.Contains(IpcCommandMessageId.FROM)) fromUtf = enc.GetString(flatmap.Find(IpcCommandMessageId.FROM, 1).dataValue as Byte[]);
+            if (flatmap.Contains(IClickToCall_Params.PHONE_NUMBER_TYPE)) fromUtf = enc.GetString(flatmap.Find(IClickToCall_Params.PHONE_NUMBER_TYPE, 1).dataValue as Byte[]);
 
             String subjectUtf = String.Empty;
-            if (flatmap.Contains(IpcCommandMessageId.SUBJECT)) subjectUtf = enc.GetString(flatmap.Find(IpcCommandMessageId.SUBJECT, 1).dataValue as Byte[]);
+            if (flatmap.Contains(IClickToCall_Params.CONTACT_NAME)) subjectUtf = enc.GetString(flatmap.Find(IClickToCall_Params.CONTACT_NAME, 1).dataValue as Byte[]);
 
             String logging = String.Empty;
-            if (flatmap.Contains(IpcCommandMessageId.LOGGING)) logging = flatmap.Find(IpcCommandMessageId.LOGGING, 1).dataValue as string;
+            if (flatmap.Contains(IClickToCall_Params.MESSAGE)) logging = flatmap.Find(IClickToCall_Params.MESSAGE, 1).dataValue as string;
 
             IpcCommandInfo commandInfo = new IpcCommandInfo
                                                 (companyName,
@@ -88,27 +88,27 @@ namespace Calranex.ClickToCall.ClickToCall
             // logged.
             switch ((int)messageType)
             {
-                case IpcCommandMessageId.NEW_CALL:
+                case IClickToCall_Messages.NEW_CALL:
                     SendActionAck(socketId);
                     HandleNewCallMessage(commandInfo);
                     break;
-                case IpcCommandMessageId.ADD_SPEEDDIAL:
+                case IClickToCall_Messages.ADD_SPEEDDIAL:
                     SendActionAck(socketId);
                     HandleAddSpeedDialMessage(commandInfo);
                     break;
-                case IpcCommandMessageId.ADD_CONTACT:
+                case IClickToCall_Messages.ADD_CONTACT:
                     SendActionAck(socketId);
                     HandleAddContact(commandInfo);
                     break;
-                case IpcCommandMessageId.SHOW_SETTINGS:
+                case IClickToCall_Messages.SHOW_SETTINGS:
                     SendActionAck(socketId);
                     HandleShowSettings(commandInfo);
                     break;
-                case IpcCommandMessageId.SHOW_ABOUTBOX:
+                case IClickToCall_Messages.SHOW_ABOUTBOX:
                     SendActionAck(socketId);
                     HandleShowAboutBox(commandInfo);
                     break;
-                case IpcCommandMessageId.LOGGING:
+                case IClickToCall_Messages.LOG:
                     SendActionAck(socketId);
                     HandleLogging(logging);
                     break;
@@ -168,7 +168,7 @@ namespace Calranex.ClickToCall.ClickToCall
         public Boolean SendActionAck(int socketId)
         {
             FlatmapList flatmap = new FlatmapList();
-            return ipcServer.Write(socketId, IpcCommandMessageId.ACK, flatmap);
+            return ipcServer.Write(socketId, IClickToCall_Messages.ACTION_ACK, flatmap);
         }
     }
 

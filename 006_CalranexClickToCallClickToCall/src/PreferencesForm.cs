@@ -1038,7 +1038,7 @@ namespace Calranex.ClickToCall.ClickToCall
             // All rows are rescanned on every add. Matching rows get the form's colours and become
             // read-only, so the user cannot change them.
             for (int i = 0; i < dataGridViewSoftPhones.Rows.Count; i++)
-                if (UPC_COMMUNICATOR_PHONE_TYPE.CompareTo((string)dataGridViewSoftPhones.Rows[i].Cells[2].Value) == 0)
+                if (UPC_COMMUNICATOR_PHONE_TYPE.CompareTo((string)dataGridViewSoftPhones.Rows[i].Cells[dataGridViewPhoneType.Index].Value) == 0)
                 {
                     dataGridViewSoftPhones.Rows[i].DefaultCellStyle.BackColor = this.BackColor;
                     dataGridViewSoftPhones.Rows[i].DefaultCellStyle.ForeColor = System.Drawing.SystemColors.GrayText;

@@ -676,7 +676,7 @@ namespace Calranex.ClickToCall.ClickToCall
 
                             webDialerGetProfileResponse = dialer.GetProfile(credential, currentUserName);
 
-                            if (webDialerGetProfileResponse.code == WDRC_GETPROFILE.WDRC_GETPROFILE_SUCCESS)
+                            if (webDialerGetProfileResponse.code == WDRC_GETPROFILE.SUCCESS)
                             {
                                 //make a copy of webDialerGetProfileResponse
                                 if (getValidWebDialerDeviceCount(webDialerGetProfileResponse) > 0)
@@ -701,7 +701,7 @@ namespace Calranex.ClickToCall.ClickToCall
                                     }
                                 }
                             }
-                            else if (webDialerGetProfileResponse.code == WDRC_GETPROFILE.WDRC_GETPROFILE_BAD_USERNAME_PASSWORD)
+                            else if (webDialerGetProfileResponse.code == WDRC_GETPROFILE.AUTH_ERROR)
                             {
                                 BAD_CREDENTIALS = true;
                                 webDialerQueryFailed = true;
