@@ -145,7 +145,9 @@ namespace Calranex.ClickToCall.ClickToCall
         #region constants
         private const int WM_QUERYENDSESSION = 0x0011;
         private const int WM_USER = 0x0400;
-        private const int WM_USER_CLICKTOCALL = WM_USER + 1;
+        // Above WM_USER + 3: Mono posts WM_USER + 1 to + 3 to every window itself (mouse enter and
+        // its own internal messages), which would open the settings here.
+        private const int WM_USER_CLICKTOCALL = WM_USER + 0x100;
         private const string FILE_TIMESTAMP_FORMAT = "yyyyMMdd-HHmmssff";
         #endregion
 
