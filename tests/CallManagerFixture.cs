@@ -3,6 +3,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
 using System.Threading;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Calranex.ClickToCall.ClickToCall;
+using Calranex.ClickToCall.Common.Core;
+using Xunit;
 
 namespace ClickToCall.Tests
 {
@@ -18,6 +24,7 @@ namespace ClickToCall.Tests
 
         public CallManagerFixture()
         {
+            Assert.NotNull(AppData.Folder);
             string folder = Path.Combine(Path.GetTempPath(), "callmanager-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             LogFile = Path.Combine(folder, "calls.log");
@@ -30,12 +37,56 @@ namespace ClickToCall.Tests
             process.BeginOutputReadLine();
             for (int i = 0; i < 100 && !(Listening(8080) && Listening(8443)); i++)
                 Thread.Sleep(200);
+            Assert.False(process.HasExited, "the call-manager stand-in did not start (ports 8080 and 8443 in use?)");
         }
 
         private static bool Listening(int port)
         {
             try { using (new TcpClient("localhost", port)) return true; }
             catch (SocketException) { return false; }
+        }
+
+        private ClickToCallForm tray;
+
+        /// <summary>
+        /// The tray program's main form, started on first use the way Main runs it (on a UI thread
+        /// of its own), with settings from tests/data that point at this stand-in.
+        /// </summary>
+        public ClickToCallForm Tray
+        {
+            get
+            {
+                if (tray == null)
+                {
+                    ClickToCallConfig config = ClickToCallConfig.Instance;
+                    string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+                    File.Copy(Path.Combine(data, "clicktocall.xml"), config.AppSettingsFile, true);
+                    File.Copy(Path.Combine(data, "credentials.xml"), config.CredSettingsFile, true);
+                    var loaded = new ManualResetEvent(false);
+                    Exception failure = null;
+                    var ui = new Thread(() =>
+                    {
+                        try
+                        {
+                            var form = new ClickToCallForm();
+                            form.HandleCreated += delegate { tray = form; loaded.Set(); };
+                            Application.Run(form);
+                        }
+                        catch (Exception e)
+                        {
+                            failure = e;
+                            loaded.Set();
+                        }
+                    });
+                    ui.IsBackground = true;
+                    ui.SetApartmentState(ApartmentState.STA);
+                    ui.Start();
+                    Assert.True(loaded.WaitOne(60000));
+                    Assert.Null(failure);
+                    tray.Invoke(new Action(() => { }));    // returns once Load is done and the loop runs
+                }
+                return tray;
+            }
         }
 
         public string CallLog

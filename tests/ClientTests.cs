@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Security;
+using System.Reflection;
+using Calranex.ClickToCall.ClickToCall;
 using System.Text;
 using System.Threading;
 using Calranex.ClickToCall.Common;
@@ -31,14 +33,13 @@ namespace ClickToCall.Tests
         }
 
         [Fact]
-        public void ComApiMakeCallReachesServerAsNewCall()
+        public void ComApiMakeCallReachesTheTrayProgramAsNewCall()
         {
-            var server = new IpcFlatmapServer("test", 9004, true);
-            FlatmapList received = null;
-            int type = 0;
+            var commander = (IpcCommander)typeof(ClickToCallForm).GetField("ipcCommander", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(callManager.Tray);
+            IpcCommandInfo received = null;
             var got = new ManualResetEvent(false);
-            server.OnMessageReceived += (id, iface, t, map) => { type = t; received = map; got.Set(); };
-            server.Start();
+            OnNewCallDelegate handler = info => { received = info; got.Set(); };
+            commander.onNewCall += handler;
             try
             {
                 new ClickToCallCOMAPI().MakeCall("555 0100", "Mobile", "Ann Lee");
@@ -46,15 +47,15 @@ namespace ClickToCall.Tests
             }
             finally
             {
-                server.Stop();
+                commander.onNewCall -= handler;
             }
-            Assert.Equal(IClickToCall_Messages.NEW_CALL, type);
-            Assert.Equal("SMARTTAG", received.Find(IClickToCall_Params.CLIENT_TYPE, 1).dataValue);
-            Assert.Matches(@"^\d{8}-\d{8}$", (string)received.Find(IClickToCall_Params.REQUEST_TIME, 1).dataValue);
-            Func<int, string> text = key => Encoding.UTF8.GetString((byte[])received.Find(key, 1).dataValue);
-            Assert.Equal("555 0100", text(IClickToCall_Params.PHONE_NUMBER));
-            Assert.Equal("Mobile", text(IClickToCall_Params.PHONE_NUMBER_TYPE));
-            Assert.Equal("Ann Lee", text(IClickToCall_Params.CONTACT_NAME));
+            Assert.Equal("SMARTTAG", received.ClientType);
+            Assert.Matches(@"^\d{8}-\d{8}$", received.RequestTime);
+            Assert.Equal("Mobile", received.PhoneNumberType);
+            Assert.Equal("Ann Lee", received.ContactName);
+            for (int i = 0; i < 50 && !callManager.CallLog.Contains("dest=5550100"); i++)
+                Thread.Sleep(200);
+            Assert.Contains("dest=5550100", callManager.CallLog);
         }
 
         [Fact]

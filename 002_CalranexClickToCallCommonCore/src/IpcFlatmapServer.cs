@@ -22,6 +22,7 @@ namespace Calranex.ClickToCall.Common.Core
         private readonly TcpListener listener;
         private readonly Dictionary<int, TcpClient> connections = new Dictionary<int, TcpClient>();
         private int lastSocketId;
+        private bool stopped;
 
         /// <param name="loopbackOnly">true listens on the loopback interface only</param>
         public IpcFlatmapServer(string tag, ushort port, bool loopbackOnly)
@@ -44,8 +45,11 @@ namespace Calranex.ClickToCall.Common.Core
         {
             listener.Stop();
             lock (connections)
+            {
+                stopped = true;
                 foreach (TcpClient client in connections.Values)
                     client.Close();
+            }
         }
 
         public bool Write(int socketId, int messageType, FlatmapList flatmap)
@@ -82,7 +86,14 @@ namespace Calranex.ClickToCall.Common.Core
                 }
                 int socketId = Interlocked.Increment(ref lastSocketId);
                 lock (connections)
+                {
+                    if (stopped)
+                    {
+                        client.Close();
+                        return;
+                    }
                     connections[socketId] = client;
+                }
                 Thread reader = new Thread(() => ReadLoop(socketId, client));
                 reader.IsBackground = true;
                 reader.Start();

@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using Calranex.ClickToCall.ClickToCall;
+using Calranex.ClickToCall.Common.Core;
+using Microsoft.Win32;
+using Xunit;
+
+namespace ClickToCall.Tests
+{
+    /// <summary>Preferences: account check, phone query and dial-rule policy.</summary>
+    [Collection("Services")]
+    public class PreferencesTests
+    {
+        private readonly ClickToCallForm tray;
+
+        public PreferencesTests(CallManagerFixture services)
+        {
+            tray = services.Tray;
+        }
+
+        [Fact]
+        public void RetrievePhonesDropsUpcAndUnsupportedPhonesAndSavesTheList()
+        {
+            QueryDevices devices = QueryDevices.Instance;
+            devices.updateSettings("localhost", "localhost", "8080", "jdoe", "secret");
+            var phones = devices.retrievePhones();
+            Assert.Equal(new[] { "SEP001122334455", "SEP00AABBCCDDEE" }, phones.Select(p => p.deviceName));
+            Assert.Equal(new[] { "Calranex 7965", "Calranex 7941" }, phones.Select(p => p.phoneType));
+            devices.writeFullPhonesSettings();
+            Assert.Equal(2, ClickToCallConfig.Instance.ReadAppSettings().usersPhones.Count);
+        }
+
+        [Fact]
+        public void GetProfileRefusesAWrongPassword()
+        {
+            var info = new IpcCommandInfo("test", "", "", "", "");
+            Assert.True(tray.isGetProfileSuccessful(info, "jdoe", "secret", "localhost"));
+            Assert.False(tray.isGetProfileSuccessful(info, "jdoe", "wrong", "localhost"));
+        }
+
+        [Fact]
+        public void DialRulePolicyOverridesTheSettingsFile()
+        {
+            const string keyName = @"Software\Policies\Calranex\Unified Communications\Dial Rules";
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(keyName))
+            {
+                key.SetValue("OutsideLine", "8");
+                key.SetValue("InternationalPrefix", "00");
+                key.SetValue("DialingCodeConfigurable", 0, RegistryValueKind.DWord);
+            }
+            try
+            {
+                ClickToCallSettings settings = ClickToCallConfig.Instance.ReadAppSettings();
+                Assert.Equal("8", settings.outsideLine);
+                Assert.Equal("00", settings.internationalPrefix);
+                Assert.True(settings.isDialingCodeConfigured);
+                Assert.False(settings.isDialingCodeConfigurable);
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Policies\Calranex", false);
+            }
+            Assert.True(ClickToCallConfig.Instance.ReadAppSettings().isDialingCodeConfigurable);
+        }
+    }
+}
