@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Calranex.ClickToCall.ClickToCall;
 using Calranex.ClickToCall.Common.Core;
@@ -87,6 +88,26 @@ namespace ClickToCall.Tests
                 }
                 return tray;
             }
+        }
+
+        /// <summary>Runs the action and returns the NEW_CALL that reaches the tray program, or null.</summary>
+        public IpcCommandInfo CallReachingTray(Action action, int milliseconds = 5000)
+        {
+            var commander = (IpcCommander)typeof(ClickToCallForm).GetField("ipcCommander", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Tray);
+            IpcCommandInfo received = null;
+            var got = new ManualResetEvent(false);
+            OnNewCallDelegate handler = info => { received = info; got.Set(); };
+            commander.onNewCall += handler;
+            try
+            {
+                action();
+                got.WaitOne(milliseconds);
+            }
+            finally
+            {
+                commander.onNewCall -= handler;
+            }
+            return received;
         }
 
         public string CallLog

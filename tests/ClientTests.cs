@@ -35,20 +35,7 @@ namespace ClickToCall.Tests
         [Fact]
         public void ComApiMakeCallReachesTheTrayProgramAsNewCall()
         {
-            var commander = (IpcCommander)typeof(ClickToCallForm).GetField("ipcCommander", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(callManager.Tray);
-            IpcCommandInfo received = null;
-            var got = new ManualResetEvent(false);
-            OnNewCallDelegate handler = info => { received = info; got.Set(); };
-            commander.onNewCall += handler;
-            try
-            {
-                new ClickToCallCOMAPI().MakeCall("555 0100", "Mobile", "Ann Lee");
-                Assert.True(got.WaitOne(5000));
-            }
-            finally
-            {
-                commander.onNewCall -= handler;
-            }
+            IpcCommandInfo received = callManager.CallReachingTray(() => new ClickToCallCOMAPI().MakeCall("555 0100", "Mobile", "Ann Lee"));
             Assert.Equal("SMARTTAG", received.ClientType);
             Assert.Matches(@"^\d{8}-\d{8}$", received.RequestTime);
             Assert.Equal("Mobile", received.PhoneNumberType);

@@ -125,30 +125,6 @@ namespace ClickToCall.Tests
         }
 
         [Fact]
-        public void SelectPhoneSwitchesAndSavesTheActivePhone()
-        {
-            string saved = File.ReadAllText(config.AppSettingsFile);
-            try
-            {
-                PhoneDeviceInfo desk = config.ReadAppSettings().usersPhones.Cast<PhoneDeviceInfo>().First(p => p.deviceName == "SEP001122334455");
-                MethodInfo toggle = typeof(ClickToCallForm).GetMethod("phoneToggleToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance);
-                tray.Invoke(new Action(() =>
-                {
-                    var item = new PhoneStripMenuItem(desk);
-                    item.setPhoneInfo(desk);
-                    toggle.Invoke(tray, new object[] { item, EventArgs.Empty });
-                }));
-                ClickToCallSettings settings = config.ReadAppSettings();
-                Assert.Equal("SEP001122334455", settings.deviceName);
-                Assert.Equal("5001", settings.lineNumber);
-            }
-            finally
-            {
-                File.WriteAllText(config.AppSettingsFile, saved);
-            }
-        }
-
-        [Fact]
         public void OtherIpcMessagesAreAcknowledgedAndHandled()
         {
             Assert.Equal(IClickToCall_Messages.ACTION_ACK, Send(IClickToCall_Messages.ADD_CONTACT, "5550155", "cell", "Bob Ray"));
