@@ -117,6 +117,12 @@ namespace ClickToCall.Tests
 
         public void Dispose()
         {
+            if (tray != null)
+            {
+                // The program's REST host keeps threads of its own: close it, and end the UI thread.
+                ((System.ServiceModel.ServiceHost)typeof(ClickToCallForm).GetField("serviceHost", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tray)).Close();
+                tray.Invoke(new Action(Application.ExitThread));
+            }
             if (!process.HasExited)
                 process.Kill();
             process.WaitForExit(5000);
