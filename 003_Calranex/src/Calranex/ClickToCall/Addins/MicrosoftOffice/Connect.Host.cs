@@ -72,21 +72,20 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       foreach (OfficeCommandBar commandBar in menuList)
       {
         string tag = commandBar.Menu.Name.ToString().Trim();
-        CommandBarButton callMenuItem = (CommandBarButton)commandBar.Menu.Controls.Add(MsoControlType.msoControlButton, missing, missing, 1, true);
-        callMenuItem.Tag = "Calranex." + tag + ".Call";
-        callMenuItem.Caption = callString;
-        callMenuItem.Style = MsoButtonStyle.msoButtonCaption;
-        callMenuItem.Click += callHandler;
-        callMenuItemList.Add(callMenuItem);
-
-        CommandBarButton editAndCallMenuItem = (CommandBarButton)commandBar.Menu.Controls.Add(MsoControlType.msoControlButton, missing, missing, 2, true);
-        editAndCallMenuItem.Tag = "Calranex." + tag + ".EditAndCall";
-        editAndCallMenuItem.Caption = callWithEditStringWithDots;
-        editAndCallMenuItem.Style = MsoButtonStyle.msoButtonCaption;
-        editAndCallMenuItem.Click += editAndCallHandler;
-        editAndCallMenuItemList.Add(editAndCallMenuItem);
+        callMenuItemList.Add(AddMenuButton(commandBar.Menu, 1, "Calranex." + tag + ".Call", callString, callHandler));
+        editAndCallMenuItemList.Add(AddMenuButton(commandBar.Menu, 2, "Calranex." + tag + ".EditAndCall", callWithEditStringWithDots, editAndCallHandler));
       }
       if(log.IsDebugEnabled) log.DebugFormat("Exiting AddMenuItems");
+    }
+
+    private CommandBarButton AddMenuButton(CommandBar menu, int position, string tag, string caption, _CommandBarButtonEvents_ClickEventHandler handler)
+    {
+      CommandBarButton button = (CommandBarButton)menu.Controls.Add(MsoControlType.msoControlButton, missing, missing, position, true);
+      button.Tag = tag;
+      button.Caption = caption;
+      button.Style = MsoButtonStyle.msoButtonCaption;
+      button.Click += handler;
+      return button;
     }
   }
 
