@@ -145,9 +145,15 @@ namespace Microsoft.Office.Core
     {
         public CommandBarPopup()
         {
-            Controls = new CommandBarControls();
+            CommandBar = new CommandBar("");
         }
 
-        public CommandBarControls Controls { get; private set; }
+        /// <summary>The popup's own bar, which holds its controls.</summary>
+        public CommandBar CommandBar { get; private set; }
+
+        public CommandBarControls Controls
+        {
+            get { return CommandBar.Controls; }
+        }
     }
 }

@@ -74,6 +74,15 @@ namespace Calranex.ClickToCall.Addins.Contacts
 
         #endregion
 
+        public Connect()
+        {
+            contextWatcher = new _CommandBarsEvents_OnUpdateEventHandler(CommandBars_OnUpdate);
+            ContactPhoneList = new List<ContactNumberDetails>();
+            CallBarControlList = new List<CommandBarControl>();
+            CallNumberEvent = new _CommandBarButtonEvents_ClickEventHandler(callButton_Click);
+            CallWithEditEvent = new _CommandBarButtonEvents_ClickEventHandler(callWithEdit_Click);
+        }
+
         #region Public Properties
         /// <summary>
         /// Gives the policy language as an LCID. It returns 1033 whenever the key is missing (k is
@@ -109,6 +118,20 @@ namespace Calranex.ClickToCall.Addins.Contacts
             {
                 return _activeExplorer;
             }
+            set
+            {
+                if (_activeExplorer != null)
+                {
+                    _activeExplorer.ExplorerEvents_Event_Activate -= _activeExplorer_ExplorerEvents_Event_Activate;
+                    _activeExplorer.ExplorerEvents_Event_Close -= _activeExplorer_ExplorerEvents_Event_Close;
+                }
+                _activeExplorer = value;
+                if (_activeExplorer != null)
+                {
+                    _activeExplorer.ExplorerEvents_Event_Activate += _activeExplorer_ExplorerEvents_Event_Activate;
+                    _activeExplorer.ExplorerEvents_Event_Close += _activeExplorer_ExplorerEvents_Event_Close;
+                }
+            }
         }
 
         private Microsoft.Office.Core.CommandBars ExplorerBars
@@ -116,6 +139,14 @@ namespace Calranex.ClickToCall.Addins.Contacts
             get
             {
                 return _commandBars;
+            }
+            set
+            {
+                if (_commandBars != null)
+                    _commandBars.OnUpdate -= contextWatcher;
+                _commandBars = value;
+                if (_commandBars != null)
+                    _commandBars.OnUpdate += contextWatcher;
             }
         }
         #endregion
