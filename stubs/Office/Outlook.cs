@@ -35,11 +35,6 @@ namespace Microsoft.Office.Interop.Outlook
     {
         internal readonly List<object> Items = new List<object>();
 
-        public int Count
-        {
-            get { return Items.Count; }
-        }
-
         public object this[object Index]
         {
             get { return Items[(int)Index - 1]; }
