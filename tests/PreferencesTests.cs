@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Calranex.ClickToCall.ClickToCall;
 using Calranex.ClickToCall.Common.Core;
 using Microsoft.Win32;
@@ -28,6 +30,29 @@ namespace ClickToCall.Tests
             Assert.Equal(new[] { "Calranex 7965", "Calranex 7941" }, phones.Select(p => p.phoneType));
             devices.writeFullPhonesSettings();
             Assert.Equal(2, ClickToCallConfig.Instance.ReadAppSettings().usersPhones.Count);
+        }
+
+        [Fact]
+        public void ShownPreferencesListTheDeskPhonesInThePhoneGrid()
+        {
+            Assert.Equal(IClickToCall_Messages.ACTION_ACK, TrayTests.Send(IClickToCall_Messages.SHOW_SETTINGS, ""));
+            string[] rows = null;
+            Form preferences = null;
+            for (int i = 0; i < 50 && (rows == null || rows.Length < 2); i++)
+            {
+                Thread.Sleep(200);
+                tray.Invoke(new Action(() =>
+                {
+                    preferences = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is PreferencesForm);
+                    if (preferences == null)
+                        return;
+                    var grid = (DataGridView)preferences.Controls.Find("dataGridViewSoftPhones", true).Single();
+                    rows = grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => string.Join("|",
+                        new[] { "Alias", "PhoneType", "PhoneNumber" }.Select(c => r.Cells.Cast<DataGridViewCell>().Single(x => x.OwningColumn.DataPropertyName == c).FormattedValue))).ToArray();
+                }));
+            }
+            tray.Invoke(new Action(() => preferences.Close()));
+            Assert.Equal(new[] { "Phone 1|Calranex 7965|5001", "Phone 2|Calranex 7941|5003" }, rows);
         }
 
         [Fact]

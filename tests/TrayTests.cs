@@ -26,7 +26,7 @@ namespace ClickToCall.Tests
             tray = services.Tray;
         }
 
-        private static int Send(int messageType, string number, string type = "", string name = "", string message = null)
+        internal static int Send(int messageType, string number, string type = "", string name = "", string message = null)
         {
             var client = new IpcFlatmapClient(new IPEndPoint(IPAddress.Loopback, 9004));
             int answer = 0;

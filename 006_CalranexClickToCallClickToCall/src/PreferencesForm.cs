@@ -609,8 +609,8 @@ namespace Calranex.ClickToCall.ClickToCall
             // 
             // phoneDeviceBindingSource
             // 
-            this.phoneDeviceBindingSource.DataMember = "PhoneDevice";
             this.phoneDeviceBindingSource.DataSource = this.softPhonesBindingSource;
+            this.phoneDeviceBindingSource.DataMember = "PhoneDevice";
             // 
             // softPhonesBindingSource
             // 
