@@ -70,7 +70,7 @@ namespace ClickToCall.Tests
                         try
                         {
                             var form = new ClickToCallForm();
-                            form.HandleCreated += delegate { tray = form; loaded.Set(); };
+                            form.Load += delegate { tray = form; loaded.Set(); };     // after the program's own Load handler
                             Application.Run(form);
                         }
                         catch (Exception e)
@@ -84,7 +84,7 @@ namespace ClickToCall.Tests
                     ui.Start();
                     Assert.True(loaded.WaitOne(60000));
                     Assert.Null(failure);
-                    tray.Invoke(new Action(() => { }));    // returns once Load is done and the loop runs
+                    tray.Invoke(new Action(() => { }));    // returns once the loop runs
                 }
                 return tray;
             }

@@ -61,6 +61,7 @@ namespace ClickToCall.Tests
             var info = new IpcCommandInfo("test", "", "", "", "");
             Assert.True(tray.isGetProfileSuccessful(info, "jdoe", "secret", "localhost"));
             Assert.False(tray.isGetProfileSuccessful(info, "jdoe", "wrong", "localhost"));
+            Assert.Equal("The user name or password is not correct.", TrayTests.CloseWarningBox(tray));
         }
 
         [Fact]

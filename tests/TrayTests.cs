@@ -63,6 +63,26 @@ namespace ClickToCall.Tests
             finally { File.WriteAllText(config.AppSettingsFile, saved); }
         }
 
+        /// <summary>Waits for the tray program's warning box, closes it and returns its text.</summary>
+        internal static string CloseWarningBox(ClickToCallForm tray)
+        {
+            Form box = null;
+            for (int i = 0; i < 50 && box == null; i++)
+            {
+                Thread.Sleep(200);
+                tray.Invoke(new Action(() => box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")));
+            }
+            Assert.NotNull(box);
+            string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+            tray.Invoke(new Action(box.Close));
+            return text;
+        }
+
+        private string CloseWarningBox()
+        {
+            return CloseWarningBox(tray);
+        }
+
         [Fact]
         public void NewCallFromIpcIsAcknowledgedDialedAndRecorded()
         {
@@ -95,8 +115,16 @@ namespace ClickToCall.Tests
         {
             string tooLong = new string('5', 33);
             Send(IClickToCall_Messages.NEW_CALL, tooLong);
+            Assert.Equal(tooLong + " cannot be converted to a Valid Dial Number", CloseWarningBox());
             Thread.Sleep(1500);
             Assert.DoesNotContain("dest=" + tooLong, services.CallLog);
+        }
+
+        [Fact]
+        public void RefusedCallShowsTheWebDialerErrorInAWarningBox()
+        {
+            Send(IClickToCall_Messages.NEW_CALL, "--");     // cleans to nothing: the stand-in answers "no device or params"
+            Assert.Equal("The selected phone or line was not found. Please check your phone in Preferences.", CloseWarningBox());
         }
 
         [Fact]
@@ -107,6 +135,7 @@ namespace ClickToCall.Tests
             try
             {
                 Send(IClickToCall_Messages.NEW_CALL, "5550177");
+                Assert.Equal("The user name or password is not correct.", CloseWarningBox());
                 Thread.Sleep(2000);
                 Assert.DoesNotContain("dest=5550177", services.CallLog);
             }
