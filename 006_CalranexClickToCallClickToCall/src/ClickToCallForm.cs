@@ -976,6 +976,7 @@ namespace Calranex.ClickToCall.ClickToCall
             //remove all clicktocall temp files
             ClearTempFiles();
 
+            systemShutdown = true;
             Application.Exit();
         }
 
