@@ -78,11 +78,6 @@ namespace ClickToCall.Tests
             return text;
         }
 
-        private string CloseWarningBox()
-        {
-            return CloseWarningBox(tray);
-        }
-
         [Fact]
         public void NewCallFromIpcIsAcknowledgedDialedAndRecorded()
         {
@@ -115,7 +110,7 @@ namespace ClickToCall.Tests
         {
             string tooLong = new string('5', 33);
             Send(IClickToCall_Messages.NEW_CALL, tooLong);
-            Assert.Equal(tooLong + " cannot be converted to a Valid Dial Number", CloseWarningBox());
+            Assert.Equal(tooLong + " cannot be converted to a Valid Dial Number", CloseWarningBox(tray));
             Thread.Sleep(1500);
             Assert.DoesNotContain("dest=" + tooLong, services.CallLog);
         }
@@ -124,7 +119,7 @@ namespace ClickToCall.Tests
         public void RefusedCallShowsTheWebDialerErrorInAWarningBox()
         {
             Send(IClickToCall_Messages.NEW_CALL, "--");     // cleans to nothing: the stand-in answers "no device or params"
-            Assert.Equal("The selected phone or line was not found. Please check your phone in Preferences.", CloseWarningBox());
+            Assert.Equal("The selected phone or line was not found. Please check your phone in Preferences.", CloseWarningBox(tray));
         }
 
         [Fact]
@@ -135,7 +130,7 @@ namespace ClickToCall.Tests
             try
             {
                 Send(IClickToCall_Messages.NEW_CALL, "5550177");
-                Assert.Equal("The user name or password is not correct.", CloseWarningBox());
+                Assert.Equal("The user name or password is not correct.", CloseWarningBox(tray));
                 Thread.Sleep(2000);
                 Assert.DoesNotContain("dest=5550177", services.CallLog);
             }
