@@ -18,16 +18,18 @@ int SetForegroundWindow(int hwnd) { (void)hwnd; return 0; }
 static int IsProgramWindow(unsigned long window)
 {
     static void *fromHandle;
+    static void *(*invoke)(void *, void *, void **, void **);
     intptr_t handle = (intptr_t)window;
     void *args[1] = { &handle }, *exception = 0, *control;
     if (!fromHandle) {
+        invoke = (void *(*)(void *, void *, void **, void **))dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
         void *image = ((void *(*)(const char *))dlsym(RTLD_DEFAULT, "mono_image_loaded"))("System.Windows.Forms");
         void *controlClass = image ? ((void *(*)(void *, const char *, const char *))dlsym(RTLD_DEFAULT, "mono_class_from_name"))(image, "System.Windows.Forms", "Control") : 0;
         fromHandle = controlClass ? ((void *(*)(void *, const char *, int))dlsym(RTLD_DEFAULT, "mono_class_get_method_from_name"))(controlClass, "FromHandle", 1) : 0;
         if (!fromHandle)
             return 0;
     }
-    control = ((void *(*)(void *, void *, void **, void **))dlsym(RTLD_DEFAULT, "mono_runtime_invoke"))(fromHandle, 0, args, &exception);
+    control = invoke(fromHandle, 0, args, &exception);
     return control && !exception;
 }
 
