@@ -16,6 +16,7 @@ namespace ClickToCall.Tests
         [InlineData("555%20123", "555123")]
         [InlineData("Tel 555-01.00", "5550100")]
         [InlineData("Telephone: 555", "555")]
+        [InlineData("Tel +44 20 7946 0001", "+442079460001")]
         [InlineData("TEL555", "835555")]
         [InlineData("1-800-FLOWERS", "18003569377")]
         public void FormatToValidStringCleansDialStrings(string input, string expected)

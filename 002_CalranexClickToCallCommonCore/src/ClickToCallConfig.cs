@@ -490,6 +490,7 @@ namespace Calranex.ClickToCall.Common.Core
                 if (policyKey != null)
                 {
                     useDefaultWindowsUserNameRegSetting = (int)policyKey.GetValue(useDefaultWindowsUserNameSettingKey, 1);
+                    policyKey.Close();
                 }
 
                 if (useDefaultWindowsUserNameRegSetting == 0)
@@ -530,13 +531,11 @@ namespace Calranex.ClickToCall.Common.Core
             lock (this)
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(ClickToCallSettings));
-                TextWriter appWriter = new StreamWriter(appSettingsFile);
 
                 ClickToCallSettings newSettings = new ClickToCallSettings();
                 newSettings.Clone(settings);
 
                 XmlSerializer credSerializer = new XmlSerializer(typeof(UnifiedCredentials));
-                TextWriter credWriter = new StreamWriter(credSettingsFile);
                 UnifiedCredentials newCredSettings = new UnifiedCredentials();
                 newCredSettings.Clone(settings);
             if (newSettings.decodedAppPassword.Length > 0)
@@ -557,10 +556,10 @@ namespace Calranex.ClickToCall.Common.Core
             }
 
             // Serialize UI settings to disk
-            serializer.Serialize(appWriter, newSettings);
-            appWriter.Close();
-            credSerializer.Serialize(credWriter, newCredSettings);
-            credWriter.Close();
+            using (TextWriter appWriter = new StreamWriter(appSettingsFile))
+                serializer.Serialize(appWriter, newSettings);
+            using (TextWriter credWriter = new StreamWriter(credSettingsFile))
+                credSerializer.Serialize(credWriter, newCredSettings);
 
             IsStartingUp = false;
         }

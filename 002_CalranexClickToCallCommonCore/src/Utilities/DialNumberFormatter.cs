@@ -63,6 +63,10 @@ namespace Calranex.ClickToCall.Common.Core.Utilities
                 //such as Outlook phone book, except the case that '+' could indicate a MODEM dial. As such, 
                 //we should remove brackets before '+' as well as '+'. 
                 int plusIndex = dialString.IndexOf("+");
+                // The '+' goes back in front of the digits that the text before it cleans to, so
+                // "Tel +44 20" gives "+4420".
+                if (plusIndex > 0)
+                    plusIndex = FormatToValidString(dialString.Substring(0, plusIndex)).Length;
                 // Runs only when the input has a '+', and must come before RemoveBraces, which
                 // would break up "(0". Example: "+44 (0)20 7946" ends as "+44207946", not
                 // "+440207946".
@@ -83,8 +87,7 @@ namespace Calranex.ClickToCall.Common.Core.Utilities
                 // later becomes "835555".
                 dialString = RemoveUndialableStrings(tempString.ToString());
 				// Drops everything except letters, digits, '#' and '*', the '+' included. The '+'
-				// is re-added below at its index in the original input, which is 0 for a leading
-				// '+'.
+				// is re-added below at plusIndex, which is 0 for a leading '+'.
 				dialString = StripString(dialString);
                 
                 // Letters are converted only after prefix removal; converted any earlier, the
