@@ -87,7 +87,7 @@ namespace Calranex.ClickToCall.Common.Core
             deskPhoneLines = settings.deskPhoneLines;
             deskPhoneType = settings.deskPhoneType;
             deskPhoneDescription = settings.deskPhoneDescription;
-            // unsupportedPhones is not copied and keeps this object's current value.
+            unsupportedPhones = settings.unsupportedPhones;
             outsideLine = settings.outsideLine;
             internationalPrefix = settings.internationalPrefix;
             // Shares the list reference rather than copying its contents.
