@@ -656,15 +656,16 @@ namespace Calranex.ClickToCall.Addins.PersonName
 
                 try
                 {
-                    RegistryKey rk = Registry.LocalMachine.OpenSubKey(calranexUCPolicyKey);
+                    using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(calranexUCPolicyKey))
+                    {
+                        // A missing value returns the int default, and casting that to string throws,
+                        // so the catch keeps 1033. A missing key gives a null rk and also ends in the
+                        // catch.
+                        string language = (string)rk.GetValue("Language", 1033);
 
-                    // A missing value returns the int default, and casting that to string throws,
-                    // so the catch keeps 1033. A missing key gives a null rk and also ends in the
-                    // catch.
-                    string language = (string)rk.GetValue("Language", 1033);
-
-                    // Expects decimal text, e.g. "1036" gives 1036.
-                    ClickToCallLocaleValue = int.Parse(language);
+                        // Expects decimal text, e.g. "1036" gives 1036.
+                        ClickToCallLocaleValue = int.Parse(language);
+                    }
                 }
                 catch (Exception)
                 {

@@ -62,9 +62,11 @@ namespace Calranex.ClickToCall.Common.i18n
                 int cultureRegion = 1033;
                 try
                 {
-                    RegistryKey calranexUCPolicyRegKey = Registry.LocalMachine.OpenSubKey(calranexUCPolicyKey);
-                    string languageStr = (string)calranexUCPolicyRegKey.GetValue("Language", 1033);
-                    cultureRegion = int.Parse(languageStr);
+                    using (RegistryKey calranexUCPolicyRegKey = Registry.LocalMachine.OpenSubKey(calranexUCPolicyKey))
+                    {
+                        string languageStr = (string)calranexUCPolicyRegKey.GetValue("Language", 1033);
+                        cultureRegion = int.Parse(languageStr);
+                    }
                 }
                 catch (Exception)
                 {

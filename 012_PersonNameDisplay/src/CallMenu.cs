@@ -56,9 +56,11 @@ namespace PersonNameDisplay
                 try
                 {
                     RegistryKey localMachineKey = Microsoft.Win32.Registry.LocalMachine;
-                    RegistryKey calranexUCPolicy = localMachineKey.OpenSubKey(calranexUCPolicyKey);
-                    string languageCode = (string)calranexUCPolicy.GetValue("Language", 1033);
-                    locale = int.Parse(languageCode);
+                    using (RegistryKey calranexUCPolicy = localMachineKey.OpenSubKey(calranexUCPolicyKey))
+                    {
+                        string languageCode = (string)calranexUCPolicy.GetValue("Language", 1033);
+                        locale = int.Parse(languageCode);
+                    }
                 }
                 catch (Exception e)
                 {

@@ -122,8 +122,8 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
 
       try
       {
-        RegistryKey ucePolRead = Registry.LocalMachine.OpenSubKey(calranexUCPolicyKey);
-        ptvalue = (string)ucePolRead.GetValue("Language", 0x00);
+        using (RegistryKey ucePolRead = Registry.LocalMachine.OpenSubKey(calranexUCPolicyKey))
+          ptvalue = (string)ucePolRead.GetValue("Language", 0x00);
       }
       catch (Exception )
       { }

@@ -98,11 +98,13 @@ namespace Calranex.ClickToCall.Addins.Contacts
 
                 try
                 {
-                    RegistryKey k = Registry.LocalMachine.OpenSubKey(calranexUCPolicyKey);
-                    // For example, a REG_SZ value of "1031" yields 1031, but a REG_DWORD value
-                    // fails the cast and falls back to 1033.
-                    string localeString = (string)k.GetValue("Language", 1033);
-                    result = int.Parse(localeString);
+                    using (RegistryKey k = Registry.LocalMachine.OpenSubKey(calranexUCPolicyKey))
+                    {
+                        // For example, a REG_SZ value of "1031" yields 1031, but a REG_DWORD value
+                        // fails the cast and falls back to 1033.
+                        string localeString = (string)k.GetValue("Language", 1033);
+                        result = int.Parse(localeString);
+                    }
                 }
                 catch (Exception) {}
 
