@@ -101,6 +101,9 @@ namespace ClickToCall.Tests
                 Assert.False(cip.GetDevices(ref result));
                 Assert.Equal("Authentication failed for user jdoe", cip.GetErrorData(result));
                 Assert.False(cip.IsIPPhoneError(result));
+
+                cip.Password = "secret";
+                Assert.True(cip.GetDevices(ref result));
             }
         }
 

@@ -16,7 +16,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
 		#region Private Members
 
 		/// <summary>
-		/// The {0} scheme, {1} host and {2} port placeholders are filled once in the constructor.
+		/// The {0} scheme, {1} host and {2} port placeholders are filled in the constructor.
 		/// </summary>
 		private const string CCMCIP_SERVER_URL = "{0}://{1}:{2}/ccmcip/Personalization";
 		/// <summary>
@@ -77,7 +77,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
             _password = password;
 
             // HTTPS uses port 8443 and HTTP uses port 8080. Both share the same
-            // /ccmcip/Personalization path, and the Server setter does not rebuild _url.
+            // /ccmcip/Personalization path; the Server setter puts its host into _url.
             if (https)
                 _url = string.Format(CCMCIP_SERVER_URL, "https", _server, 8443);
             else
@@ -95,8 +95,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
             byte[] byTemp = new byte[_authData.Length]; 
 			byTemp = Encoding.UTF8.GetBytes(_authData);
             _authData = Convert.ToBase64String(byTemp);
-            // The header is built once per instance. Setting UserName or Password later does not
-            // change _authData, so requests keep using the credentials given to the constructor.
+            // Setting UserName or Password later rebuilds the header (BuildAuthData).
             _authData = "Basic " + _authData;
 		}
 		#endregion
@@ -115,7 +114,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
         public string Server
 		{
 			get {return _server;}
-			set {_server = value;}
+			set {_server = value; _url = new UriBuilder(_url) { Host = value }.Uri.AbsoluteUri;}
 		}
         /// <summary>
         /// Get/Set the CCM Administrator user name
@@ -123,7 +122,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
 		public string UserName
 		{
 			get {return _userName;}
-			set {_userName = value;}
+			set {_userName = value; BuildAuthData();}
 		}
         /// <summary>
         /// Get/Set the CCM Administrator password
@@ -131,8 +130,18 @@ namespace Calranex.ClickToCall.Common.CCMCIP
 		public string Password
 		{
 			get {return _password;}
-			set {_password = value;}
+			set {_password = value; BuildAuthData();}
 		}
+
+        /// <summary>
+        /// Rebuilds the Authorization header as the constructor does, from the current user name
+        /// and password.
+        /// </summary>
+        private void BuildAuthData()
+        {
+            _encodedPassword = Convert.ToBase64String(Encoding.ASCII.GetBytes(_password));
+            _authData = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(_userName + ":" + _encodedPassword));
+        }
 		#endregion
 
         #region GetDevices
@@ -206,7 +215,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
                 {
                     // For HTTP error statuses the server's reply body is still read from the
                     // exception's response. If there is no response, for example on a DNS failure,
-                    // the null dereference is swallowed by the empty catch and result stays empty.
+                    // the exception's message is returned instead.
                     HttpWebResponse httpResponse = webException.Response as HttpWebResponse;
                     using (httpResponse)
                     {
@@ -224,6 +233,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
                 }
                 catch
                 {
+                    result = webException.Message;
                 }
             }
             catch (Exception ex)
@@ -423,6 +433,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
                 }
                 catch
                 {
+                    result = webException.Message;
                 }
             }
             catch (Exception ex)
@@ -666,6 +677,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
                 }
                 catch
                 {
+                    result = webException.Message;
                 }
             }
             catch (Exception ex)
@@ -786,6 +798,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
                 }
                 catch
                 {
+                    result = webException.Message;
                 }
             }
             catch (Exception ex)
