@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Calranex.ClickToCall.Addins.Contacts;
 using Extensibility;
@@ -16,6 +18,13 @@ namespace ClickToCall.Tests
     [Collection("Services")]
     public class OutlookAddinTests
     {
+        private readonly CallManagerFixture services;
+
+        public OutlookAddinTests(CallManagerFixture services)
+        {
+            this.services = services;
+        }
+
         private static Connect Load(Outlook.Application outlook)
         {
             var addin = new Connect();
@@ -80,6 +89,19 @@ namespace ClickToCall.Tests
             explorer.AddToSelection("a mail item");
             explorer.CommandBars.Update();
             Assert.Empty(Popups(explorer));
+        }
+
+        [Fact]
+        public void EditFormPrefilledWithTheFirstNumberReturnsItsTypeAndName()
+        {
+            string[] answer = null;
+            services.Tray.Invoke(new Action(() =>
+            {
+                var numbers = new List<ContactNumberDetails> { new ContactNumberDetails("Ann Lee", "555 0100", "Mobile"), new ContactNumberDetails("Ann Lee", "555 0101", "Home") };
+                using (var form = new EditNumberForm(new CultureInfo(1033), numbers))
+                    answer = new[] { form.PhoneNumber, form.PhoneType, form.ContactName };
+            }));
+            Assert.Equal(new[] { "555 0100", "Mobile", "Ann Lee" }, answer);
         }
     }
 }

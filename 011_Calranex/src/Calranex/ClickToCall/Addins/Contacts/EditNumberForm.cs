@@ -40,9 +40,9 @@ namespace Calranex.ClickToCall.Addins.Contacts
         }
         string phonenumber = ContactPhoneList[0].phoneNumber;
         this.labelContactDetails.Text = ContactPhoneList[0].tag;
-        // Prefills the first number but leaves contactSelection at -1 until the user commits a
-        // choice.
+        // Prefills the first number, which stays the chosen entry until the user edits it.
         ChangeComboBoxText(phonenumber);
+        contactSelection = 0;
       }
       else
       {
