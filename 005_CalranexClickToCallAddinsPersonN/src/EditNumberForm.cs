@@ -47,8 +47,8 @@ namespace Calranex.ClickToCall.Addins.PersonName
             Assembly.GetExecutingAssembly());
 
         /// <summary>
-        /// Stays INVALID_SELECTION until the user picks an item from the list. While it does,
-        /// PhoneType and ContactName return empty strings.
+        /// INVALID_SELECTION while the text matches no entry. While it is, PhoneType and
+        /// ContactName return empty strings.
         /// </summary>
         private int contactSelection = INVALID_SELECTION;
 
@@ -83,8 +83,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
                         " (" + VerbContact.getNumber() + ")");
                 }
 
-                // The first entry's bare number is shown, but no item is selected, so
-                // contactSelection stays INVALID_SELECTION until the user picks one.
+                // The first entry's bare number is shown; TextChanged selects the entry it matches.
                 String tempText = ((Entry)ContactPhoneList[0]).getNumber();
                 labelContactDetails.Text = ((Entry)ContactPhoneList[0]).getResolverName() +
                     " - " + ((Entry)ContactPhoneList[0]).getName() + " (" +
@@ -242,10 +241,10 @@ namespace Calranex.ClickToCall.Addins.PersonName
                     flagNameFound = true;
                     index = i;
                 }
-            // A match only refreshes the label. contactSelection changes only when the user picks
-            // from the list or through the reset below.
+            // A match refreshes the label and selects the matched entry.
             if (flagNameFound == true)
             {
+                contactSelection = index;
                 labelContactDetails.Text = ((Entry)ContactPhoneList[index])
                     .getResolverName() + " - " + ((Entry)ContactPhoneList[index])
                     .getName() + " (" + ((Entry)ContactPhoneList[index]).getNumber() + ")";
@@ -377,6 +376,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
                 EditNumberFormResourceKeys.EDIT_PHONE_NUMBER_TITLE, currentCulture);
             this.TopMost = true;
             this.TextChanged += new System.EventHandler(this.PhoneNumberComboBox_TextUpdate);
+            this.Shown += new System.EventHandler(this.EditNumberForm_Shown);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

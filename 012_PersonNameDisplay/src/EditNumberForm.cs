@@ -107,6 +107,7 @@ namespace PersonNameDisplay
             this.Text = locresources.GetString(EditNumberFormResourceKeys.EDIT_PHONE_NUMBER_TITLE, currentCulture);
             this.TopMost = true;
             this.TextChanged += new System.EventHandler(this.PhoneNumberComboBox_TextUpdate);
+            this.Shown += new System.EventHandler(this.EditNumberForm_Shown);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -155,8 +156,8 @@ namespace PersonNameDisplay
                 labelContactDetails.Text = ((Entry)ContactPhoneList[0]).getResolverName() + " - " + ((Entry)ContactPhoneList[0]).getName() +
                                     " (" + ((Entry)ContactPhoneList[0]).getNumber() + ")"; 
                                     
-                // Setting Text raises TextChanged, so the matching logic runs once here.
-                // contactSelection stays -1 until an item is picked.
+                // Setting Text raises TextChanged, so the matching logic runs once here and
+                // selects the matching entry.
                 this.PhoneNumberComboBox.Text = number;
                 // Leaves the caret at the start with nothing highlighted.
                 this.PhoneNumberComboBox.Select(0, 0);
@@ -235,8 +236,8 @@ namespace PersonNameDisplay
         }
 
         /// <summary>
-        /// Handles text changes of both the combo box and the form. A match only updates the label,
-        /// while no match resets contactSelection.
+        /// Handles text changes of both the combo box and the form. A match updates the label and
+        /// selects the matched entry, while no match resets contactSelection.
         /// </summary>
         private void PhoneNumberComboBox_TextUpdate(object sender, EventArgs e)
         {
@@ -265,6 +266,7 @@ namespace PersonNameDisplay
             // Confirm if the match is found and change the selection.
             if (matchFound)
             {
+                contactSelection = itemMatched;
                 labelContactDetails.Text = ((Entry)ContactPhoneList[itemMatched]).getResolverName() + " - " +
                                     ((Entry)ContactPhoneList[itemMatched]).getName() + " (" +
                                     ((Entry)ContactPhoneList[itemMatched]).getNumber() + ")";
