@@ -73,6 +73,9 @@ namespace ClickToCall.Tests
             powerPoint.Select("5550103");
             powerPoint.Select("5550104");
             Assert.Equal("Call - 5550104", Item(powerPoint.CommandBars["Text"], "Call").Caption);
+            powerPoint.SelectSlide();
+            powerPoint.RightClick();
+            Assert.False(Item(powerPoint.CommandBars["Text"], "Call").Enabled);
         }
     }
 }

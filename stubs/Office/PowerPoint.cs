@@ -1,5 +1,5 @@
 // Stand-in of PowerPoint's application object (Microsoft.Office.Interop.PowerPoint), with only what
-// the add-in calls: the active window's text selection, the command bars and the two events.
+// the add-in calls: the active window's text or slide selection, the command bars and the two events.
 namespace Microsoft.Office.Interop.PowerPoint
 {
     public delegate void SelectionChangeEventHandler(Selection Sel);
@@ -13,7 +13,20 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     public class Selection
     {
-        public TextRange TextRange { get; } = new TextRange();
+        private readonly TextRange textRange = new TextRange();
+
+        internal bool HasText { get; set; } = true;
+
+        /// <summary>As in PowerPoint, a selected slide has no text range: reading it throws.</summary>
+        public TextRange TextRange
+        {
+            get
+            {
+                if (!HasText)
+                    throw new System.Runtime.InteropServices.COMException("Nothing appropriate is currently selected.");
+                return textRange;
+            }
+        }
     }
 
     public class DocumentWindow
@@ -33,7 +46,16 @@ namespace Microsoft.Office.Interop.PowerPoint
         /// <summary>The user selects text on a slide.</summary>
         public void Select(string text)
         {
+            ActiveWindow.Selection.HasText = true;
             ActiveWindow.Selection.TextRange.Text = text;
+            if (WindowSelectionChange != null)
+                WindowSelectionChange(ActiveWindow.Selection);
+        }
+
+        /// <summary>The user selects a whole slide.</summary>
+        public void SelectSlide()
+        {
+            ActiveWindow.Selection.HasText = false;
             if (WindowSelectionChange != null)
                 WindowSelectionChange(ActiveWindow.Selection);
         }

@@ -282,7 +282,10 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
     private void currentApplication_BeforeRightClick(PPT.Selection selection, ref bool Cancel)
     {
       if(log.IsDebugEnabled) log.DebugFormat("Entering currentApplication_BeforeRightClick");
-      setDialString(pptApp.ActiveWindow.Selection.TextRange.Text.ToString().Trim());
+      // A selected slide or whole shape has no text range, and reading it throws.
+      string text = "";
+      try { text = pptApp.ActiveWindow.Selection.TextRange.Text; } catch (COMException) { }
+      setDialString(text.ToString().Trim());
       // Only redraws captions and skips the stale-menu check that the other events run.
       drawMenuItems();
       if(log.IsDebugEnabled) log.DebugFormat("Exiting currentApplication_BeforeRightClick");
@@ -291,8 +294,10 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
     private void pptApp_WindowSelectionChange(PPT.Selection selection)
     {
       if(log.IsDebugEnabled) log.DebugFormat("Entering pptApp_WindowSelectionChange");
-      if(log.IsDebugEnabled) log.DebugFormat("Entered pptApp_WindowSelectionChange - new selection = [" + selection.TextRange.Text + "]");
-      setDialString(selection.TextRange.Text.ToString().Trim());
+      string text = "";
+      try { text = selection.TextRange.Text; } catch (COMException) { }
+      if(log.IsDebugEnabled) log.DebugFormat("Entered pptApp_WindowSelectionChange - new selection = [" + text + "]");
+      setDialString(text.ToString().Trim());
       UpdateMenuItems();
       if(log.IsDebugEnabled) log.DebugFormat("Exiting pptApp_WindowSelectionChange");
     }
@@ -328,6 +333,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       {
         clickToCallComApi.MakeCall(displayNumber.PhoneNumber);
       }
+      displayNumber.Dispose();
 
       if(log.IsDebugEnabled) log.DebugFormat("Exiting editAndCallMenuItem_Click");
     }
@@ -442,7 +448,6 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
             menuItem2.Caption = callWithEditStringWithDots;
           }
 
-          firstMenu = false;
         }
         else
         {
@@ -486,6 +491,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
           }
         }
       }
+      firstMenu = false;
 
       if(log.IsDebugEnabled) log.DebugFormat("Exiting UpdateMenuItems");
     }
@@ -556,9 +562,8 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       try
       {
         if(log.IsDebugEnabled) log.DebugFormat("in try catch");
-        // A missing item leaves callMenuItem2 null; the NullReferenceException falls to the
-        // general catch and the method returns false.
-        if (callMenuItem2.Caption == null)
+        // A missing item counts as null too, so the menus are rebuilt.
+        if (callMenuItem2 == null || callMenuItem2.Caption == null)
         {
           if(log.IsDebugEnabled) log.DebugFormat("Exiting isMenuItemsNull");
           return true;
