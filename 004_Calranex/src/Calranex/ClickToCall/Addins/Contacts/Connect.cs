@@ -53,6 +53,8 @@ namespace Calranex.ClickToCall.Addins.Contacts
         private List<CommandBarControl> CallBarControlList;
         private CommandBarPopup popup;
         private CommandBarControl CallWithEditBarControl;
+        private bool barIsProtected = false;
+        private bool oldFlag = false;
         private static string calranexUCPolicyKey = @"SOFTWARE\Calranex\ClickToCall";
         /// <summary>
         /// This static initializer reads the policy key above, so calranexUCPolicyKey must stay
@@ -297,8 +299,9 @@ namespace Calranex.ClickToCall.Addins.Contacts
         }
 
         /// <summary>
-        /// Unhooks the click handler from every previous call button before the list is cleared. A
-        /// button that still held CallNumberEvent would keep firing after it left the list.
+        /// Deletes the previous call popup and unhooks the click handler from every previous call
+        /// button before the list is cleared. A button that still held CallNumberEvent would keep
+        /// firing after it left the list.
         /// </summary>
         private void RefreshMenu() 
         {
@@ -307,6 +310,7 @@ namespace Calranex.ClickToCall.Addins.Contacts
             
             ContactPhoneList.Clear();
             ChangingBar(ContextBar, false);
+            if (ContextBarControl != null) ContextBarControl.Delete(true);
             foreach (CommandBarButton control in CallBarControlList) 
             {
                 control.Click -= CallNumberEvent;
@@ -355,18 +359,16 @@ namespace Calranex.ClickToCall.Addins.Contacts
         /// Wraps edits to a bar. Call it with false before changing the bar and with true
         /// afterwards. The false call sets _someFlag so the edits are not re-entered through
         /// OnUpdate, and it clears msoBarNoCustomize, because Office refuses to add controls to a
-        /// bar that forbids customization.
+        /// bar that forbids customization. The true call puts both back.
         /// </summary>
         private void ChangingBar(CommandBar bar, bool restore) 
         {
-            bool barIsProtected = false;
-            bool oldFlag = false;
             if (restore) 
             {
                 _someFlag = oldFlag;
                 if ((bool)barIsProtected) 
                 {
-                    bar.Protection = bar.Protection & Microsoft.Office.Core.MsoBarProtection.msoBarNoCustomize;
+                    bar.Protection = bar.Protection | Microsoft.Office.Core.MsoBarProtection.msoBarNoCustomize;
                 }
             }
             else 
@@ -403,6 +405,7 @@ namespace Calranex.ClickToCall.Addins.Contacts
             pictureClickToCallMask = frm.pictureBoxClickToCallMask.Image;
             stdole.IPictureDisp pictureDisp = ConvertImage.ImageToIPicture(pictureClickToCall);
             stdole.IPictureDisp pictureDispMask = ConvertImage.ImageToIPicture(pictureClickToCallMask);
+            frm.Dispose();
 
             CallWithEditBarControl.BeginGroup = true;
             CallWithEditControl = (CommandBarButton)CallWithEditBarControl;
@@ -430,6 +433,7 @@ namespace Calranex.ClickToCall.Addins.Contacts
             {
                 clickToCallComApi.MakeCall(editForm.PhoneNumber, editForm.PhoneType, editForm.ContactName);
             }
+            editForm.Dispose();
 
             if (log.IsDebugEnabled)
                 log.DebugFormat("Exiting callWithEdit_Click");
@@ -459,6 +463,7 @@ namespace Calranex.ClickToCall.Addins.Contacts
             stdole.IPictureDisp pictureBusinessDispMask = ConvertImage.ImageToIPicture(pictureBusinessMask);
             stdole.IPictureDisp pictureMobileDisp = ConvertImage.ImageToIPicture(pictureMobile);
             stdole.IPictureDisp pictureMobileDispMask = ConvertImage.ImageToIPicture(pictureMobileMask);
+            frm.Dispose();
 
             string businessString = locresources.GetString(ConnectResourceKey.CALL_BUSINESS, currentCulture);
             addCallButton(businessString, contact.BusinessTelephoneNumber, contact, pictureBusinessDisp, pictureBusinessDispMask); // Business
