@@ -387,6 +387,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
                         if (log.IsDebugEnabled) log.DebugFormat("Calling --> " + positionDialog.PhoneNumber);
                         comApi.MakeCall(positionDialog.PhoneNumber, positionDialog.PhoneType, positionDialog.ContactName);
                     }
+                    positionDialog.Dispose();
                 }
                 else
                 {

@@ -328,6 +328,7 @@ namespace PersonNameDisplay
                           tempEditNumberForm.PhoneType,
                           tempEditNumberForm.ContactName);
             }
+            tempEditNumberForm.Dispose();
         }
 
         protected override void Dispose(bool disposing)
