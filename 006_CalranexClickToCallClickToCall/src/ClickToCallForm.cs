@@ -836,8 +836,10 @@ namespace Calranex.ClickToCall.ClickToCall
                     string help = Path.Combine(help4, HELP_START);
                     try
                     {
-                        System.Windows.Forms.WebBrowser browser = new System.Windows.Forms.WebBrowser();
-                        if (browser.Version.Major >= 6)
+                        Version browserVersion;
+                        using (System.Windows.Forms.WebBrowser browser = new System.Windows.Forms.WebBrowser())
+                            browserVersion = browser.Version;
+                        if (browserVersion.Major >= 6)
                         {
                             Process.Start("IExplore.exe", help.ToString());
                         }
@@ -1907,8 +1909,10 @@ namespace Calranex.ClickToCall.ClickToCall
             {
                 try
                 {
-                    System.Windows.Forms.WebBrowser browser = new System.Windows.Forms.WebBrowser();
-                    if (browser.Version.Major >= 6)
+                    Version browserVersion;
+                    using (System.Windows.Forms.WebBrowser browser = new System.Windows.Forms.WebBrowser())
+                        browserVersion = browser.Version;
+                    if (browserVersion.Major >= 6)
                     {
                         Process.Start("IExplore.exe", userHelpIndex.ToString());
                     }

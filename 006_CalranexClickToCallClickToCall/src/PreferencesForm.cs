@@ -2003,11 +2003,13 @@ namespace Calranex.ClickToCall.ClickToCall
             {
                 try
                 {
-                    WebBrowser wb = new WebBrowser();
+                    Version browserVersion;
+                    using (WebBrowser wb = new WebBrowser())
+                        browserVersion = wb.Version;
 
                     // With browser version 6 or later, the help page opens in Internet Explorer.
                     // Otherwise it goes through the shell's default handler.
-                    if (wb.Version.Major >= 6)
+                    if (browserVersion.Major >= 6)
                     {
                         Process.Start("IExplore.exe", ClickToCallForm.UserHelpPreferences.ToString());
                     }
