@@ -564,8 +564,9 @@ namespace Calranex.ClickToCall.Addins.PersonName
 
             }
 
-            catch (Exception)
+            catch (Exception e)
             {
+                if (log.IsDebugEnabled) log.DebugFormat("Exception in get_VerbCaptionFromID2: " + e.Message);
             }
             {
                 // Reached only after a caught exception, e.g. verb 12 past the end of
