@@ -108,6 +108,14 @@ namespace ClickToCall.Tests
         }
 
         [Fact]
+        public void DeviceQueryAcceptsTheSelfSignedCertificateForCcmcipOnly()
+        {
+            Assert.Equal(4, new CCMCIPDeviceQuery().QueryDevices("localhost", "jdoe", "secret").items.Length);
+            var refused = Assert.Throws<WebException>(() => new WebClient().DownloadString("https://localhost:8443/webdialer/services/WebdialerSoapService"));
+            Assert.Equal(WebExceptionStatus.TrustFailure, refused.Status);
+        }
+
+        [Fact]
         public void CcmcipUploadsRingtoneAndWallpaper()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using log4net;
@@ -13,7 +14,8 @@ namespace Calranex.ClickToCall.ClickToCall
 
         /// <summary>
         /// We need a provision for server side certificate validation. In our case we are doing 
-        /// lownet certificates.
+        /// lownet certificates, for the CCMCIP service only: every other connection keeps the
+        /// normal check.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="cert"></param>
@@ -22,7 +24,8 @@ namespace Calranex.ClickToCall.ClickToCall
         /// <returns></returns>
         public static bool CCMCIPCertificateValidation(object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors Errors)
         {
-            return true;      // For low net certificates we don't do the validation
+            HttpWebRequest request = sender as HttpWebRequest;
+            return Errors == SslPolicyErrors.None || (request != null && request.RequestUri.AbsolutePath.StartsWith("/ccmcip/"));
         }
 
         public CCMCIPDeviceQuery()
