@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -23,13 +24,27 @@ namespace ClickToCall.Tests
         [Fact]
         public void RetrievePhonesDropsUpcAndUnsupportedPhonesAndSavesTheList()
         {
+            ClickToCallConfig config = ClickToCallConfig.Instance;
+            string saved = File.ReadAllText(config.AppSettingsFile);
             QueryDevices devices = QueryDevices.Instance;
-            devices.updateSettings("localhost", "localhost", "8080", "jdoe", "secret");
-            var phones = devices.retrievePhones();
-            Assert.Equal(new[] { "SEP001122334455", "SEP00AABBCCDDEE" }, phones.Select(p => p.deviceName));
-            Assert.Equal(new[] { "Calranex 7965", "Calranex 7941" }, phones.Select(p => p.phoneType));
-            devices.writeFullPhonesSettings();
-            Assert.Equal(2, ClickToCallConfig.Instance.ReadAppSettings().usersPhones.Count);
+            try
+            {
+                devices.updateSettings("localhost", "localhost", "8080", "jdoe", "secret");
+                var phones = devices.retrievePhones();
+                Assert.Equal(new[] { "SEP001122334455", "SEP00AABBCCDDEE" }, phones.Select(p => p.deviceName));
+                Assert.Equal(new[] { "Calranex 7965", "Calranex 7941" }, phones.Select(p => p.phoneType));
+                devices.writeFullPhonesSettings();
+                Assert.Equal(2, config.ReadAppSettings().usersPhones.Count);
+
+                // CCMCIP unreachable: the WebDialer phones are listed without a type, UPC ones dropped by name.
+                devices.updateSettings("nohost.invalid", "localhost", "8080", "jdoe", "secret");
+                Assert.Equal(new[] { "SEP001122334455", "SEP00AABBCCDDEE", "CTIPORT1" }, devices.retrievePhones().Select(p => p.deviceName));
+            }
+            finally
+            {
+                File.WriteAllText(config.AppSettingsFile, saved);
+                devices.reset();
+            }
         }
 
         [Fact]

@@ -99,6 +99,7 @@ namespace Calranex.ClickToCall.ClickToCall
                 currentUserPass = password;
                 BAD_CREDENTIALS = false;
                 //Check if settings are configured
+                SETTINGS_CONFIGURED = false;
                 if (currentCCMCIPAddress != null && currentWebDialerAddress != null && currentWebDialerPort != null &&
                      currentUserName != null && currentUserPass != null && currentCCMCIPAddress.Length > 0 && currentWebDialerAddress.Length > 0
                      && currentWebDialerPort.Length > 0 && currentUserName.Length > 0 && currentUserPass.Length > 0)
@@ -133,13 +134,9 @@ namespace Calranex.ClickToCall.ClickToCall
                     if (SETTINGS_CONFIGURED)
                     {
                         List<PhoneDetails> originalList = new List<PhoneDetails>();
-                        // originalList and finalPhoneList are the same list object here, so the
-                        // Clear on the next line also empties originalList. The new List allocated
-                        // just above is discarded.
-                        originalList = finalPhoneList;
-                        // Because originalList now points at the cleared list, the later
-                        // checkPhones call compares against whatever finalPhoneList holds at that
-                        // time, not the phones from before this query.
+                        // originalList keeps the phones from before this query, so the later
+                        // checkPhones call compares the new list with them.
+                        originalList.AddRange(finalPhoneList);
                         finalPhoneList.Clear();
                         getWebDialerDevices();
                         // A failed WebDialer query returns null before the CCMCIP service is
@@ -753,8 +750,8 @@ namespace Calranex.ClickToCall.ClickToCall
                 {
                     CCMCIPDeviceQuery query = new CCMCIPDeviceQuery();
                     listOfCDs = query.QueryDevices(currentCCMCIPAddress, currentUserName, currentUserPass);
-                    // An empty or null answer counts as the service being unavailable. An
-                    // exception leaves the flag unchanged.
+                    // An empty or null answer, or an exception, counts as the service being
+                    // unavailable.
                     if (listOfCDs != null && listOfCDs.items.Length > 0)
                     {
                         ISCCMCIPServiceAvailable = true;
@@ -779,6 +776,7 @@ namespace Calranex.ClickToCall.ClickToCall
                 }
                 catch (Exception)
                 {
+                    ISCCMCIPServiceAvailable = false;
                 }
                 return originalCCMCIPList;
             }
@@ -813,6 +811,8 @@ namespace Calranex.ClickToCall.ClickToCall
                                 {
                                     WDListNoUPC.RemoveAt(inner);
                                     CCMCIPListNoUPC.RemoveAt(index);
+                                    index--;
+                                    break;
                                 }
                             }
                         }
@@ -828,6 +828,7 @@ namespace Calranex.ClickToCall.ClickToCall
                         if (WDListNoUPC[index].name.StartsWith(UPC_START_DEVICE_NAME))
                         {
                             WDListNoUPC.RemoveAt(index);
+                            index--;
                         }
                     }
                 }

@@ -61,6 +61,7 @@ namespace Calranex.ClickToCall.ClickToCall.Preferences
         public static bool isAliasDefaultNameUsed(PhoneDetails phone)
         {
             string alias = phone.phoneAlias;
+            if (alias == null) return false;
 
             char[] delimiter = new char[1];
             delimiter[0] = ' ';
