@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Calranex.ClickToCall.ClickToCall;
 using Calranex.ClickToCall.Common.Core;
+using Microsoft.Win32;
 using Xunit;
 
 namespace ClickToCall.Tests
@@ -166,6 +167,30 @@ namespace ClickToCall.Tests
                 about.Close();
             }));
             Assert.Equal(IClickToCall_Messages.ACTION_ACK, Send(IClickToCall_Messages.LOG, "", message: "hello"));
+        }
+
+        [Fact]
+        public void StartWritesThePersonaMenuDefaultsWhenOfficeHasNoValues()
+        {
+            const string office = @"Software\Microsoft\Office\12.0";
+            bool created = Registry.LocalMachine.OpenSubKey(office) == null;
+            Registry.LocalMachine.CreateSubKey(office).Close();
+            try
+            {
+                typeof(ClickToCallForm).GetMethod("createPersonaMenuKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                using (RegistryKey persona = Registry.CurrentUser.OpenSubKey(office + @"\Common\PersonaMenu"))
+                    Assert.Equal(1, persona.GetValue("SmartTags"));
+                using (RegistryKey im = Registry.CurrentUser.OpenSubKey(office + @"\Outlook\IM"))
+                    Assert.Equal(2, im.GetValue("EnablePresence"));
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(office, false);
+                Registry.LocalMachine.DeleteSubKeyTree(office + @"\Common\PersonaMenu", false);
+                Registry.LocalMachine.DeleteSubKeyTree(office + @"\Outlook\IM", false);
+                if (created)
+                    Registry.LocalMachine.DeleteSubKeyTree(office, false);
+            }
         }
 
         [Fact]

@@ -758,11 +758,11 @@ namespace Calranex.ClickToCall.ClickToCall
                 }
                 if (pkey != null)
                 {
-                    smartTags = (int)pkey.GetValue("SmartTags");
-                    enabled = (int)pkey.GetValue("Enabled");
-                    rtcApplication = (int)pkey.GetValue("RTCApplication");
-                    queryServiceForStatus = (int)pkey.GetValue("QueryServiceForStatus");
-                    enableDynamicPresence = (int)pkey.GetValue("EnableDynamicPresence");
+                    smartTags = (int)pkey.GetValue("SmartTags", smartTags);
+                    enabled = (int)pkey.GetValue("Enabled", enabled);
+                    rtcApplication = (int)pkey.GetValue("RTCApplication", rtcApplication);
+                    queryServiceForStatus = (int)pkey.GetValue("QueryServiceForStatus", queryServiceForStatus);
+                    enableDynamicPresence = (int)pkey.GetValue("EnableDynamicPresence", enableDynamicPresence);
 
                     RegistryKey subkey5 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(keyName1 + keyName2 + keyName3, true);
                     if (subkey5 == null)
@@ -794,9 +794,9 @@ namespace Calranex.ClickToCall.ClickToCall
                 }
                 if (imkey != null)
                 {
-                    enabled = (int)imkey.GetValue("Enabled");
-                    enablePresence = (int)imkey.GetValue("EnablePresence");
-                    setOnlineStatusLevel = (int)imkey.GetValue("SetOnlineStatusLevel");
+                    enabled = (int)imkey.GetValue("Enabled", enabled);
+                    enablePresence = (int)imkey.GetValue("EnablePresence", enablePresence);
+                    setOnlineStatusLevel = (int)imkey.GetValue("SetOnlineStatusLevel", setOnlineStatusLevel);
 
                     RegistryKey subkey7 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(keyName1 + keyName2 + keyName4, true);
                     if (subkey7 == null)
@@ -930,8 +930,8 @@ namespace Calranex.ClickToCall.ClickToCall
         {
             if (log.IsDebugEnabled) log.Debug("Entering FormClickToCall_Load");
 
-            //hide the form
-            this.Text = "";
+            //hide the form; the title stays, so a second start finds this window
+            this.Text = CLICKTOCALL_TITLE;
             this.Visible = false;
 
             notifyIconTray.Text = "";
@@ -1051,7 +1051,8 @@ namespace Calranex.ClickToCall.ClickToCall
                         return;
                     }
                 }
-                refreshSelectPhones(phoneMenuItems, deviceName, lineNumber);
+                // The menu belongs to the UI thread, so it is rebuilt there.
+                this.BeginInvoke(new MethodInvoker(delegate { refreshSelectPhones(phoneMenuItems, deviceName, lineNumber); }));
             }
             catch
             {
@@ -1075,7 +1076,7 @@ namespace Calranex.ClickToCall.ClickToCall
             if (file_exist == false)
             {
                 filename = System.IO.Path.Combine(strExePath, "clicktocall_smarttag.dll");
-                file_exist = clickToDialToolStripMenuItem.Enabled;
+                file_exist = System.IO.File.Exists(filename);
                 if (file_exist == false)
                 {
                     this.call1ToolStripMenuItem.Enabled = false;
@@ -2038,7 +2039,7 @@ namespace Calranex.ClickToCall.ClickToCall
             ClickToCallSettings settings = config.ReadAppSettings();
 
             //if the ccm/ccmcip server is not configured show an error then show settings
-            if (!IsCCMCIPConfigured(settings) || !IsCCMConfigured(settings))
+            if (!IsCCMCIPConfigured(settings) && !IsCCMConfigured(settings))
             {
                 onErrorNotifierDelegate del = new onErrorNotifierDelegate(ShowErrorNotifier);
                 this.BeginInvoke(del, requirmentsError);
