@@ -41,17 +41,18 @@ namespace Calranex.ClickToCall.ClickToCall
             // check for add-ins in registry
             try
             {
-                RegistryKey hklmUCAddIn = Registry.LocalMachine.OpenSubKey("Software\\Calranex\\ClicktoCall\\Add-ins\\");
-
-                if (hklmUCAddIn != null)
+                using (RegistryKey hklmUCAddIn = Registry.LocalMachine.OpenSubKey("Software\\Calranex\\ClicktoCall\\Add-ins\\"))
                 {
-                    string[] addInNames = hklmUCAddIn.GetValueNames();
-
-                    foreach (string addInName in addInNames)
+                    if (hklmUCAddIn != null)
                     {
-                        string itemName = hklmUCAddIn.GetValue(addInName).ToString();
+                        string[] addInNames = hklmUCAddIn.GetValueNames();
 
-                        listBoxComponents.Items.Add(itemName);
+                        foreach (string addInName in addInNames)
+                        {
+                            string itemName = hklmUCAddIn.GetValue(addInName).ToString();
+
+                            listBoxComponents.Items.Add(itemName);
+                        }
                     }
                 }
             }
@@ -130,7 +131,7 @@ namespace Calranex.ClickToCall.ClickToCall
             // labelComponents
             // 
             this.labelComponents.AutoSize = true;
-            this.labelComponents.Location = new System.Drawing.Point(16, 147);
+            this.labelComponents.Location = new System.Drawing.Point(16, 94);
             this.labelComponents.Name = "labelComponents";
             this.labelComponents.Size = new System.Drawing.Size(112, 13);
             this.labelComponents.TabIndex = 3;

@@ -194,10 +194,8 @@ namespace Calranex.ClickToCall.ClickToCall
                 if (log.IsDebugEnabled) log.Debug("write record into file");
 
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(CallRecord));
-                TextWriter writer = new StreamWriter(filePath);
-
-                xmlSerializer.Serialize(writer, r);
-                writer.Close();
+                using (TextWriter writer = new StreamWriter(filePath))
+                    xmlSerializer.Serialize(writer, r);
             }
             catch (Exception e)
             {
@@ -231,9 +229,8 @@ namespace Calranex.ClickToCall.ClickToCall
             try 
             {
                 XmlSerializer xmldes = new XmlSerializer(typeof(CallRecord));      
-                FileStream fs = new FileStream(filePath, FileMode.Open);    
-                r = xmldes.Deserialize(fs) as CallRecord;
-                fs.Close();		
+                using (FileStream fs = new FileStream(filePath, FileMode.Open))
+                    r = xmldes.Deserialize(fs) as CallRecord;
             }
             catch
             {
@@ -277,7 +274,7 @@ namespace Calranex.ClickToCall.ClickToCall
             {
                 FileInfo record = files[i];
 
-                if (i > maxRecordsToDelete)
+                if (i >= maxRecordsToDelete)
                 {
                     if (System.IO.File.Exists(record.FullName))
                     {

@@ -47,7 +47,7 @@ namespace Calranex.ClickToCall.ClickToCall
             WebDialerProfile webDialerProfile = new WebDialerProfile();
             webDialerProfile.deviceName = cfgSettings.deviceName;
             // "EM Line" is a settings placeholder rather than a real line number, so it is sent as
-            // blank here. EndCall and GetProfile still send it unchanged.
+            // blank here and in EndCall.
             if ( cfgSettings.lineNumber.Equals("EM Line") ) {
                 webDialerProfile.lineNumber = ""; //Line Number must be blank if using EM Login
             } else {
@@ -74,7 +74,7 @@ namespace Calranex.ClickToCall.ClickToCall
 
             WebDialerProfile webDialerProfile = new WebDialerProfile();
             webDialerProfile.deviceName = cfgSettings.deviceName;
-            webDialerProfile.lineNumber = cfgSettings.lineNumber;
+            webDialerProfile.lineNumber = cfgSettings.lineNumber.Equals("EM Line") ? "" : cfgSettings.lineNumber;
             webDialerProfile.userId = cfgSettings.userName;
             webDialerProfile.supportEM = cfgSettings.emDevice;
 

@@ -35,8 +35,6 @@ namespace Calranex.ClickToCall.ClickToCall
         public EditNumberForm()
         {
             InitializeComponent();
-            // Only the parameterless constructor applies right-to-left for Arabic; the history
-            // constructor does not.
             useRightToLeft();
             buttonOK.Text = resources.GetString(ClickToCallFormResourceKeys.EDIT_NUMBER_FORM_OK,
                 i18n.CurrentCulture);
@@ -61,6 +59,7 @@ namespace Calranex.ClickToCall.ClickToCall
         {
             this.CallHistory = CallHistory;
             InitializeComponent();
+            useRightToLeft();
             buttonOK.Text = resources.GetString(ClickToCallFormResourceKeys.EDIT_NUMBER_FORM_OK,
                 i18n.CurrentCulture);
             buttonCancel.Text = resources.GetString(ClickToCallFormResourceKeys.EDIT_NUMBER_FORM_CANCEL,

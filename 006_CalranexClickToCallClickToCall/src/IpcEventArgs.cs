@@ -204,8 +204,8 @@ namespace Calranex.ClickToCall.ClickToCall
         public string GetData()
         {
             string ipcMsg = "ct:" + clientType + ";rt:" + requestTime + ";pn:" + phoneNumber + ";pt:" + phoneNumberType + ";cn:" + contactName +
-                "desk phone ct:" + deskPhoneClientType + ";desk phone rt:" + deskPhoneRequestTime + ";desk phone pn:" + this.deskPhoneNumber + 
-                ";desk phone pt:" + this.deskPhoneNumberType + ";soft Phone cn:" + this.softPhoneContactName + "soft Phone ct:" + this.softPhoneClientType + 
+                ";desk phone ct:" + deskPhoneClientType + ";desk phone rt:" + deskPhoneRequestTime + ";desk phone pn:" + this.deskPhoneNumber + 
+                ";desk phone pt:" + this.deskPhoneNumberType + ";soft Phone cn:" + this.softPhoneContactName + ";soft Phone ct:" + this.softPhoneClientType + 
                 ";soft Phone rt:" + this.softPhoneRequestTime + ";soft Phone pn:" + this.softPhoneNumber + ";soft Phone pt:" + this.softPhoneNumberType + 
                 ";soft Phone cn:" + this.softPhoneContactName;
 

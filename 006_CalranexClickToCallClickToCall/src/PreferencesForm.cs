@@ -1091,7 +1091,7 @@ namespace Calranex.ClickToCall.ClickToCall
             this.checkBoxUseSame.Text = resources.GetString(PreferencesResourceKeys.PREFERENCES_SERVICE_LOCATION_CKBOX, i18n.CurrentCulture);
             // The more/less toggle looks for the PREFERENCES_MORE_BUTTON text inside the link.
             // This text must contain it, or the first click will collapse instead of expand.
-            linkMoreOrLess.Text = resources.GetString(PreferencesResourceKeys.PREFERENCES_MORE_OPTIONS_BUTTON, i18n.CurrentCulture); ;
+            linkMoreOrLess.Text = resources.GetString(groupBoxCCM.Visible ? PreferencesResourceKeys.PREFERENCES_LESS_BUTTON : PreferencesResourceKeys.PREFERENCES_MORE_OPTIONS_BUTTON, i18n.CurrentCulture); ;
 
 
 			// Tab Page Labels
@@ -1325,6 +1325,8 @@ namespace Calranex.ClickToCall.ClickToCall
             if (!VerifyConfig())
             {
                 this.DialogResult = System.Windows.Forms.DialogResult.None;
+                loadingCircle.Active = false;
+                loadingCircle.Visible = false;
                 return;
             }
 			
@@ -1341,6 +1343,8 @@ namespace Calranex.ClickToCall.ClickToCall
             if (!(clickToCallFormReference == null || clickToCallFormReference.isGetProfileSuccessful(ipcCommandInfo, tempUserName, tempPassword, tempWebDialerService)))
             {
                 this.DialogResult = System.Windows.Forms.DialogResult.None;
+                loadingCircle.Active = false;
+                loadingCircle.Visible = false;
                 return;
             }
 
@@ -1405,10 +1409,7 @@ namespace Calranex.ClickToCall.ClickToCall
                     isvalid = false;
                 }
 
-                if (isvalid)
-                {
-                    return System.Net.IPAddress.TryParse(serverAddress, out _);
-                }
+                return isvalid && System.Net.IPAddress.TryParse(serverAddress, out _);
             }
 
             return true;
@@ -1528,6 +1529,7 @@ namespace Calranex.ClickToCall.ClickToCall
             if (settings.softPhoneLines != null && settings.softPhoneLines.Length > 0)
             {
                 String[] softPhoneLines = settings.softPhoneLines.Split(',');
+                softPhonelines.Clear();
                 for (int i = 0; i < softPhoneLines.Length; i++)
                 {
                     softPhonelines.Add(softPhoneLines[i]);
