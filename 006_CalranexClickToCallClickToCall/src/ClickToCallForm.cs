@@ -2039,7 +2039,7 @@ namespace Calranex.ClickToCall.ClickToCall
             ClickToCallSettings settings = config.ReadAppSettings();
 
             //if the ccm/ccmcip server is not configured show an error then show settings
-            if (!IsCCMCIPConfigured(settings) && !IsCCMConfigured(settings))
+            if (!IsCCMCIPConfigured(settings) || !IsCCMConfigured(settings))
             {
                 onErrorNotifierDelegate del = new onErrorNotifierDelegate(ShowErrorNotifier);
                 this.BeginInvoke(del, requirmentsError);
