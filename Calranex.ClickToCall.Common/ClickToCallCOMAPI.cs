@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -23,9 +22,7 @@ namespace Calranex.ClickToCall.Common
 
         public ClickToCallCOMAPI()
         {
-            IPAddress localHost = IPAddress.Loopback;
-            int port = 9004;
-            IPEndPoint serverEP = new IPEndPoint(localHost, port);
+            IPEndPoint serverEP = new IPEndPoint(IPAddress.Loopback, Core.IClickToCall.DefaultIpcPort);
             ipcClient = new IpcFlatmapClient(serverEP);
             ipcClient.onConnect += new OnConnectDelegate(client_onConnect);
             ipcClient.onFlatmapMessageReceived += new OnFlatmapMessageReceivedDelegate(client_onMessageReceived);
@@ -46,38 +43,38 @@ namespace Calranex.ClickToCall.Common
         {
             string flatmapTag = "SMARTTAG";
             string flatmapDateFormat = "yyyyMMdd-HHmmssff";
-            // Empty type and name still go into the map, as zero-length byte arrays under 1003 and
-            // 1004.
+            // Empty type and name still go into the map, as zero-length byte arrays under
+            // PHONE_NUMBER_TYPE and CONTACT_NAME.
             string phoneNumberType = "";
             string contactName = "";
             FlatmapList fmap = new FlatmapList();
-            fmap.Add(1000, flatmapTag);
+            fmap.Add(IClickToCall_Params.CLIENT_TYPE, flatmapTag);
             // For example, 3:05:07.42 pm on 9 March 2024 gives "20240309-15050742".
-            fmap.Add(1001, DateTime.Now.ToString(flatmapDateFormat));
+            fmap.Add(IClickToCall_Params.REQUEST_TIME, DateTime.Now.ToString(flatmapDateFormat));
             UTF8Encoding encoding = new UTF8Encoding();
-            fmap.Add(1002, encoding.GetBytes(dialString));
-            fmap.Add(1003, encoding.GetBytes(phoneNumberType));
-            fmap.Add(1004, encoding.GetBytes(contactName));
+            fmap.Add(IClickToCall_Params.PHONE_NUMBER, encoding.GetBytes(dialString));
+            fmap.Add(IClickToCall_Params.PHONE_NUMBER_TYPE, encoding.GetBytes(phoneNumberType));
+            fmap.Add(IClickToCall_Params.CONTACT_NAME, encoding.GetBytes(contactName));
             bool sendStatus = false;
             // The connected flag is set and cleared only by the connect and close handlers, so a
             // dropped connection is reopened on the next call.
             if (this.connected)
-                sendStatus = ipcClient.Write(101, fmap);
+                sendStatus = ipcClient.Write(IClickToCall_Messages.NEW_CALL, fmap);
             else
             {
-                if (ipcClient.Open() == true)
+                if (ipcClient.Open())
                 {
                     // Open does not set the connected flag itself; the wait gives client_onConnect
                     // time to set it before it is checked. If the handler is slower, nothing is
                     // written and the error box is shown.
                     Thread.Sleep(1000);
                     if (this.connected)
-                        sendStatus = ipcClient.Write(101, fmap);
+                        sendStatus = ipcClient.Write(IClickToCall_Messages.NEW_CALL, fmap);
                 }
             }
             // Any failure, whether the open, the wait or the write, ends in the same warning box,
             // which blocks until the user dismisses it.
-            if (sendStatus == false)
+            if (!sendStatus)
             {
                 HandleConnectionError();
             }
@@ -91,34 +88,34 @@ namespace Calranex.ClickToCall.Common
         public void MakeCall(string dialString, string phoneNumberType, string contactName)
         {
             string flatmapTag = "SMARTTAG";
-            string flatmapDateFormat = "yyyyMMdd-HHmmssff";           
+            string flatmapDateFormat = "yyyyMMdd-HHmmssff";
             FlatmapList fmap = new FlatmapList();
-            fmap.Add(1000, flatmapTag);
-            fmap.Add(1001, DateTime.Now.ToString(flatmapDateFormat));
+            fmap.Add(IClickToCall_Params.CLIENT_TYPE, flatmapTag);
+            fmap.Add(IClickToCall_Params.REQUEST_TIME, DateTime.Now.ToString(flatmapDateFormat));
             UTF8Encoding encoding = new UTF8Encoding();
-            fmap.Add(1002, encoding.GetBytes(dialString));
-            fmap.Add(1003, encoding.GetBytes(phoneNumberType));
-            fmap.Add(1004, encoding.GetBytes(contactName));
+            fmap.Add(IClickToCall_Params.PHONE_NUMBER, encoding.GetBytes(dialString));
+            fmap.Add(IClickToCall_Params.PHONE_NUMBER_TYPE, encoding.GetBytes(phoneNumberType));
+            fmap.Add(IClickToCall_Params.CONTACT_NAME, encoding.GetBytes(contactName));
             bool sendStatus = false;
             if (this.connected)
-                sendStatus = ipcClient.Write(101, fmap);
+                sendStatus = ipcClient.Write(IClickToCall_Messages.NEW_CALL, fmap);
             else
             {
-                if (ipcClient.Open() == true)
+                if (ipcClient.Open())
                 {
                     Thread.Sleep(1000);
                     if (this.connected)
-                        sendStatus = ipcClient.Write(101, fmap);
+                        sendStatus = ipcClient.Write(IClickToCall_Messages.NEW_CALL, fmap);
                 }
             }
-            if (sendStatus == false)
+            if (!sendStatus)
             {
                 HandleConnectionError();
             }
 
         }
 
-       //onConnect deleget handler
+        //onConnect delegate handler
         public void client_onConnect(IpcClient c, bool reconnect)
         {
             connected = true;
@@ -133,14 +130,14 @@ namespace Calranex.ClickToCall.Common
         {
         }
 
-       //Thread method for connecting with Click-To-Call
+        //Thread method for connecting with Click-To-Call
         private void ConnectThread(object threadState)
         {
-            //synconously connect using ipcclient
+            //synchronously connect using ipcclient
             ipcClient.Open();
         }
 
-        //Messagebox for connection erro
+        //Messagebox for connection error
         private void HandleConnectionError()
         {
             MessageBox.Show("A connection error occurred.\n Please ensure Click-To-Call is running ", "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
