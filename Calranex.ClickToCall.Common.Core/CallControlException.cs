@@ -20,7 +20,7 @@ namespace Calranex.ClickToCall.Common.Core
         public CallControlException() : base(DEFAULT_ERROR) { }
 
         /// <summary>
-        /// Constructor. Alow exception to be thrown with custom message.
+        /// Constructor. Allows the exception to be thrown with custom message.
         /// </summary>
         /// <param name="message"></param>
         public CallControlException(string message)
@@ -28,7 +28,7 @@ namespace Calranex.ClickToCall.Common.Core
         { }
 
         /// <summary>
-        /// Constructor. Alow exception to be thrown with custom message.
+        /// Constructor. Allows the exception to be thrown with custom message.
         /// </summary>
         /// <param name="message"></param>
         /// <param name="inner"></param>

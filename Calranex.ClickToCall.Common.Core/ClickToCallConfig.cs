@@ -111,7 +111,7 @@ namespace Calranex.ClickToCall.Common.Core
             //%APPDATA%\Calranex\Calranex Unified Communications\CalranexUnifiedCommunicationsWidgetsConfig.xml
             credSettingsFile = System.IO.Path.Combine(UserCredPath, CRED_SETTINGS_FILE);
 
-            UseWinUsername = useDefaultWindowsUserName;
+            UseWinUsername = UseDefaultWindowsUserName;
             settings = ReadAppSettings();
 
             //%APPDATA%\Calranex\Click to Call\phonemodels.xml
@@ -142,7 +142,7 @@ namespace Calranex.ClickToCall.Common.Core
             }
 
             //<Install root>\bin
-            string root = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location.ToString());
+            string root = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             appPath = root;
             userHelpFolder = System.IO.Path.Combine(root, HELP_FOLDER);
             userHelpIndex = System.IO.Path.Combine(userHelpFolder, HELP_INDEX);
@@ -405,7 +405,7 @@ namespace Calranex.ClickToCall.Common.Core
                 settings.phones = string.Empty;
 
             if (settings.culture == null)
-                settings.culture = "en";
+                settings.culture = IClickToCall_Culture.DEFAULT;
 
             if (settings.maxRingtoneLength == null)
                 settings.maxRingtoneLength = IClickToCall.DefaultMaxRingtoneLength.ToString();
@@ -470,8 +470,8 @@ namespace Calranex.ClickToCall.Common.Core
             }
         }
 
-        // Function called to read useDefaultWindowsUserName registry setting value
-        public bool useDefaultWindowsUserName
+        // Reads the UseDefaultWindowsUserName registry setting value
+        public bool UseDefaultWindowsUserName
         {
             get
             {
@@ -510,7 +510,7 @@ namespace Calranex.ClickToCall.Common.Core
             if (IsStartingUp && UseWinUsername && ((null == settings.userName) || settings.userName.Equals(""))
                 && ((null == credSettings.userName) || credSettings.userName.Equals("")))
             {
-                ret = System.Environment.UserName.ToString();
+                ret = System.Environment.UserName;
             }
             else
             {
@@ -681,28 +681,28 @@ namespace Calranex.ClickToCall.Common.Core
             return phones;
         }
 
-        public void WriteUnsupportedPhones(UnsupportedPhones UnsupportedPhones)
+        public void WriteUnsupportedPhones(UnsupportedPhones unsupportedPhones)
         {
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(UnsupportedPhones));
 
-                if (UnsupportedPhones.phones == null || UnsupportedPhones.phones.Length == 0)
+                if (unsupportedPhones.phones == null || unsupportedPhones.phones.Length == 0)
                 {
-                    UnsupportedPhones.phones = new UnsupportedPhone[9];
-                    UnsupportedPhones.phones[0] = new UnsupportedPhone("CTI Port");
-                    UnsupportedPhones.phones[1] = new UnsupportedPhone("Calranex 3911");
-                    UnsupportedPhones.phones[2] = new UnsupportedPhone("Calranex 3951");
-                    UnsupportedPhones.phones[3] = new UnsupportedPhone("Calranex TelePresence");
-                    UnsupportedPhones.phones[4] = new UnsupportedPhone("Calranex Unified Personal Communicator");
-                    UnsupportedPhones.phones[5] = new UnsupportedPhone("H.323 Client");
-                    UnsupportedPhones.phones[6] = new UnsupportedPhone("IP-STE");
-                    UnsupportedPhones.phones[7] = new UnsupportedPhone("Third-party SIP Device (Advanced)");
-                    UnsupportedPhones.phones[8] = new UnsupportedPhone("Third-party SIP Device (Basic)");
+                    unsupportedPhones.phones = new UnsupportedPhone[9];
+                    unsupportedPhones.phones[0] = new UnsupportedPhone("CTI Port");
+                    unsupportedPhones.phones[1] = new UnsupportedPhone("Calranex 3911");
+                    unsupportedPhones.phones[2] = new UnsupportedPhone("Calranex 3951");
+                    unsupportedPhones.phones[3] = new UnsupportedPhone("Calranex TelePresence");
+                    unsupportedPhones.phones[4] = new UnsupportedPhone("Calranex Unified Personal Communicator");
+                    unsupportedPhones.phones[5] = new UnsupportedPhone("H.323 Client");
+                    unsupportedPhones.phones[6] = new UnsupportedPhone("IP-STE");
+                    unsupportedPhones.phones[7] = new UnsupportedPhone("Third-party SIP Device (Advanced)");
+                    unsupportedPhones.phones[8] = new UnsupportedPhone("Third-party SIP Device (Basic)");
                 }
 
                 TextWriter writer = new StreamWriter(phonesFile);
-                serializer.Serialize(writer, UnsupportedPhones);
+                serializer.Serialize(writer, unsupportedPhones);
                 writer.Close();
             }
             catch { }
@@ -741,10 +741,10 @@ namespace Calranex.ClickToCall.Common.Core
                 if (smartTagRules.rules == null || smartTagRules.rules.Length == 0)
                 {
                     smartTagRules.rules = new SmartTagRule[4];
-                    smartTagRules.rules[0] = new SmartTagRule(@"(^|\s)(\+)?((1)(\s))?(\d{10})");
-                    smartTagRules.rules[1] = new SmartTagRule(@"(^|\s)(\+)?((\d{1,3})(\s))?(\(\d{3}\))?(\s)?((\d{3})(\s|-|\.))?(\d{3})(\s|-|\.)?(\d{4})");
-                    smartTagRules.rules[2] = new SmartTagRule(@"(^|\s)(\d{2})(\s|-|\.)?(\d{2})(\s|-|\.)?(\d{2})(\s|-|\.)?(\d{2})(\s|-|\.)?(\d{2})?");
-                    smartTagRules.rules[3] = new SmartTagRule(@"(^|\s)(\+\d{1,4}\s)?(\(\d{1,4}\))?(\s)?((\d{1,4})(\s|-|\.))?(\d{2,4})(\s|-|\.)(\d{1,8})");
+                    smartTagRules.rules[0] = new SmartTagRule(IClickToCall_SmartTagRule.RULE1);
+                    smartTagRules.rules[1] = new SmartTagRule(IClickToCall_SmartTagRule.RULE2);
+                    smartTagRules.rules[2] = new SmartTagRule(IClickToCall_SmartTagRule.RULE3);
+                    smartTagRules.rules[3] = new SmartTagRule(IClickToCall_SmartTagRule.RULE4);
                 }
 
                 TextWriter writer = new StreamWriter(smartTagRulesFile);

@@ -1,7 +1,5 @@
 using System;
 
-using Calranex.ClickToCall.Common.Core;
-
 namespace Calranex.ClickToCall.Common.Core
 {
     public delegate void OnPacketReceivedDelegate(IpcClient ipcClient, Packet p);

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Calranex.ClickToCall.Common.Core;
 
 namespace Calranex.ClickToCall.Common.Core
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics;
-using Calranex.ClickToCall.Common.Core;
-using System.Runtime.CompilerServices;
 
 namespace Calranex.ClickToCall.Common.Core
 {

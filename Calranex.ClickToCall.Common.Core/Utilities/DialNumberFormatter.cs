@@ -92,7 +92,7 @@ namespace Calranex.ClickToCall.Common.Core.Utilities
                 
                 // Letters are converted only after prefix removal; converted any earlier, the
                 // prefixes would already be digits and could no longer match.
-                dialString = ConvertAlphaNumberToNumerc(dialString);
+                dialString = ConvertAlphaNumberToNumeric(dialString);
                 
 				//Put back the '+' if it was stripped.
 				if ( (plusIndex <= dialString.Length) && (plusIndex >= 0))
@@ -114,13 +114,13 @@ namespace Calranex.ClickToCall.Common.Core.Utilities
         /// </summary>
         public bool IsValidDialString(string dialString)
         {
-            return IsStringlessThan32Chars(dialString) && IsStringAllNumeric(dialString);
+            return IsStringAtMost32Chars(dialString) && IsStringAllNumeric(dialString);
         }
 
         /// <summary>
         /// The limit is inclusive and counts the '+', so exactly 32 characters pass.
         /// </summary>
-        private bool IsStringlessThan32Chars(string dialString)
+        private bool IsStringAtMost32Chars(string dialString)
         {
             return dialString.Length <= 32;
         }
@@ -316,12 +316,12 @@ namespace Calranex.ClickToCall.Common.Core.Utilities
 		/// Function will determine if the dialable string has alpha characters and convert
 		/// the value to numeric.
 		/// </summary>
-		/// <param name="DialString">Original dial string.</param>
+		/// <param name="dialString">Original dial string.</param>
 		/// <returns>Updated dial string with numeric values only.</returns>
-		private string ConvertAlphaNumberToNumerc(string DialString)
+		private string ConvertAlphaNumberToNumeric(string dialString)
 		{
 			//Loop through the list of characters in the string and convert.
-			return ConvertAlphaDialString.convertToNumeric(DialString);
+			return ConvertAlphaDialString.convertToNumeric(dialString);
 		}
 
         private static void Main(string[] args)
@@ -329,7 +329,7 @@ namespace Calranex.ClickToCall.Common.Core.Utilities
             DialNumberFormatter format = DialNumberFormatter.GetInstance();
 
             // Shows one sample conversion: "0000WERTY" yields "000093789".
-            System.Windows.Forms.MessageBox.Show("0000WERTY is " + format.ConvertAlphaNumberToNumerc("0000WERTY"));
+            System.Windows.Forms.MessageBox.Show("0000WERTY is " + format.ConvertAlphaNumberToNumeric("0000WERTY"));
         }
 	}
 }
