@@ -13,9 +13,9 @@ namespace Calranex.ClickToCall.Common.Core
 		public ClickToCallSettings()
 		{
             // Ports and ringtone limits are held as text, so callers must parse them before use.
-            ipcPort = ((ushort)9004).ToString();
+            ipcPort = IClickToCall.DefaultIpcPort.ToString();
 			ccmServer = string.Empty;
-            ccmPort = ((ushort)8443).ToString();
+            ccmPort = IClickToCall.DefaultCCMPort.ToString();
             ccmcipServer = string.Empty;
             // The flags are the strings "true"/"false", not bools, so they are written to XML as
             // text.
@@ -31,9 +31,9 @@ namespace Calranex.ClickToCall.Common.Core
 			emDevice = false;
 			EMUser = false;
             phones = string.Empty;
-            culture = "en";
-            maxRingtoneLength = ((int)20).ToString();
-            minRingtoneLength = ((int)1).ToString() ;
+            culture = IClickToCall_Culture.DEFAULT;
+            maxRingtoneLength = IClickToCall.DefaultMaxRingtoneLength.ToString();
+            minRingtoneLength = IClickToCall.DefaultMinRingtoneLength.ToString();
 			softPhoneDeviceName = string.Empty;
             softPhoneLineNumber = string.Empty;
             softPhoneLines = string.Empty;
