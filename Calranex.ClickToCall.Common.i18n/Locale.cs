@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Resources;
 
 using Microsoft.Win32;
 
@@ -38,7 +37,7 @@ namespace Calranex.ClickToCall.Common.i18n
 
         private Locale()
         {
-            currentCulture = currentCulture = new CultureInfo(ClickToCallLocaleValue);
+            currentCulture = new CultureInfo(ClickToCallLocaleValue);
         }
         public static Locale Instance
         {
