@@ -89,11 +89,9 @@ namespace Calranex.ClickToCall.Common.CCMCIP
             _encodedPassword = Convert.ToBase64String(Encoding.ASCII.GetBytes(password));
             _authData = userName + ":" + _encodedPassword;
 
-            // The array allocated here is replaced by GetBytes on the next line, so its size plays
-            // no part. UTF-8 is used for the joined string, while the password alone went through
-            // ASCII, so non-ASCII user names keep their bytes.
-            byte[] byTemp = new byte[_authData.Length]; 
-			byTemp = Encoding.UTF8.GetBytes(_authData);
+            // UTF-8 is used for the joined string, while the password alone went through ASCII, so
+            // non-ASCII user names keep their bytes.
+			byte[] byTemp = Encoding.UTF8.GetBytes(_authData);
             _authData = Convert.ToBase64String(byTemp);
             // Setting UserName or Password later rebuilds the header (BuildAuthData).
             _authData = "Basic " + _authData;
@@ -820,24 +818,20 @@ namespace Calranex.ClickToCall.Common.CCMCIP
         /// </summary>
         private string GenerateBoundaryString(long offset)
 		{
-			long lticks = DateTime.Now.Ticks + offset;
-			string sTemp = lticks.ToString("x");	
-			return sTemp;
+			return (DateTime.Now.Ticks + offset).ToString("x");
 		}	
 
 
 		private string GenerateRequestHeader(string requestBoundary)
 		{		
-			string strContentType = "multipart/form-data; boundary="+ requestBoundary;
-			return strContentType;
+			return "multipart/form-data; boundary=" + requestBoundary;
 		}		
 
 		private string GenerateXMLPartHeader()
 		{	
 			// This is the header block for the XML command part. It ends with a blank line (CRLF
 			// CRLF), which separates the part's headers from its content.
-			string sReturnString = "Content-Disposition: form-data; name=\"xml\"\r\nContent-Type: text/plain; charset=UTF-8\r\nContent-Transfer-Encoding: 8bit\r\n\r\n";
-			return sReturnString;
+			return "Content-Disposition: form-data; name=\"xml\"\r\nContent-Type: text/plain; charset=UTF-8\r\nContent-Transfer-Encoding: 8bit\r\n\r\n";
 		}
 
 		/// <summary>
@@ -847,9 +841,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
 		private string GenerateFilePartHeader(string fileName, string contentType)
 		{	
 			string sReturnString = "Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: application/octet-stream; charset=UTF-8\r\nContent-Transfer-Encoding: binary\r\n\r\n";
-			string sReturnString2;
-			sReturnString2 = string.Format( sReturnString, contentType, fileName );
-			return sReturnString2;
+			return string.Format( sReturnString, contentType, fileName );
 		}
 
         /// <summary>
@@ -921,9 +913,7 @@ namespace Calranex.ClickToCall.Common.CCMCIP
         /// </summary>
         public string GetIPPhoneError(string errorXMLString)
         {
-            string sReturn = "Calranex IP Phone Error.";
-
-            return sReturn;
+            return "Calranex IP Phone Error.";
         }
         #endregion
 	}
