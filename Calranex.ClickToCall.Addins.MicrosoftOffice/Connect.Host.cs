@@ -50,7 +50,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
         RemoveStaleMenuItems();
         AddMenuItems();
       }
-      Intialized = true;
+      Initialized = true;
       if(log.IsDebugEnabled) log.DebugFormat("Exiting OnConnection");
     }
 
@@ -71,7 +71,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       if(log.IsDebugEnabled) log.DebugFormat("Entering AddMenuItems");
       foreach (OfficeCommandBar commandBar in menuList)
       {
-        string tag = commandBar.Menu.Name.ToString().Trim();
+        string tag = commandBar.Menu.Name.Trim();
         callMenuItemList.Add(AddMenuButton(commandBar.Menu, 1, "Calranex." + tag + ".Call", callString, callHandler));
         editAndCallMenuItemList.Add(AddMenuButton(commandBar.Menu, 2, "Calranex." + tag + ".EditAndCall", callWithEditStringWithDots, editAndCallHandler));
       }

@@ -37,7 +37,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
     /// </summary>
     private string callString = resources.GetString(ConnectResourceKey.CALL_MENU_ITEM, currentCulture);
     private string callWithEditStringWithDots = resources.GetString(ConnectResourceKey.CALL_WITH_EDIT_MENU_ITEM_WITH_DOTS, currentCulture);
-    private string callWithEditStringWithhyphen = resources.GetString(ConnectResourceKey.CALL_WITH_EDIT_MENU_ITEM_WITH_HYPHEN, currentCulture);
+    private string callWithEditStringWithHyphen = resources.GetString(ConnectResourceKey.CALL_WITH_EDIT_MENU_ITEM_WITH_HYPHEN, currentCulture);
     private string longerThan32Char = resources.GetString(ConnectResourceKey.LONGER_THAN_32_CHAR, currentCulture);
     private static string calranexUCPolicyKey = @"SOFTWARE\Calranex\ClickToCall";
     private Microsoft.Office.Core._CommandBarButtonEvents_ClickEventHandler callHandler = null;
@@ -54,7 +54,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
     private ArrayList callMenuItemList = new ArrayList();
     private ArrayList editAndCallMenuItemList = new ArrayList();
     private bool firstMenu = true;
-    private bool Intialized = false;
+    private bool Initialized = false;
     #endregion
 
     #region methods
@@ -108,7 +108,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
     {
       callString = resources.GetString(ConnectResourceKey.CALL_MENU_ITEM, currentCulture);
       callWithEditStringWithDots = resources.GetString(ConnectResourceKey.CALL_WITH_EDIT_MENU_ITEM_WITH_DOTS, currentCulture);
-      callWithEditStringWithhyphen = resources.GetString(ConnectResourceKey.CALL_WITH_EDIT_MENU_ITEM_WITH_HYPHEN, currentCulture);
+      callWithEditStringWithHyphen = resources.GetString(ConnectResourceKey.CALL_WITH_EDIT_MENU_ITEM_WITH_HYPHEN, currentCulture);
       longerThan32Char = resources.GetString(ConnectResourceKey.LONGER_THAN_32_CHAR, currentCulture);
     }
 
@@ -229,7 +229,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
     {
       if(log.IsDebugEnabled) log.DebugFormat("Entering wordApp_WindowSelectionChange");
       if(log.IsDebugEnabled) log.DebugFormat("Entered wordApp_WindowSelectionChange - new selection = [" + selection.Text + "]");
-      setDialString(selection.Text.ToString().Trim());
+      setDialString(selection.Text.Trim());
       UpdateMenuItems();
       if(log.IsDebugEnabled) log.DebugFormat("Exiting wordApp_WindowSelectionChange");
     }
@@ -239,7 +239,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       if(log.IsDebugEnabled) log.DebugFormat("Entering wordApp_WindowBeforeRightClick");
       // Reads the selection again from the active window rather than the event argument, so the
       // text matches what the right-click acts on.
-      setDialString(wordApp.ActiveWindow.Selection.Text.ToString().Trim());
+      setDialString(wordApp.ActiveWindow.Selection.Text.Trim());
       UpdateMenuItems();
       if(log.IsDebugEnabled) log.DebugFormat("Exiting wordApp_WindowBeforeRightClick");
     }
@@ -285,7 +285,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       // A selected slide or whole shape has no text range, and reading it throws.
       string text = "";
       try { text = pptApp.ActiveWindow.Selection.TextRange.Text; } catch (COMException) { }
-      setDialString(text.ToString().Trim());
+      setDialString(text.Trim());
       // Only redraws captions and skips the stale-menu check that the other events run.
       drawMenuItems();
       if(log.IsDebugEnabled) log.DebugFormat("Exiting currentApplication_BeforeRightClick");
@@ -297,7 +297,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       string text = "";
       try { text = selection.TextRange.Text; } catch (COMException) { }
       if(log.IsDebugEnabled) log.DebugFormat("Entered pptApp_WindowSelectionChange - new selection = [" + text + "]");
-      setDialString(text.ToString().Trim());
+      setDialString(text.Trim());
       UpdateMenuItems();
       if(log.IsDebugEnabled) log.DebugFormat("Exiting pptApp_WindowSelectionChange");
     }
@@ -338,7 +338,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       if(log.IsDebugEnabled) log.DebugFormat("Exiting editAndCallMenuItem_Click");
     }
 
-    #region Menu Management Methodsckly
+    #region Menu Management Methods
 
     private void RemoveStaleMenuItems()
     {
@@ -347,7 +347,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       // is "Calranex.<menu name>.Call" or ".EditAndCall".
       foreach (OfficeCommandBar commandBar in menuList)
       {
-      	string tag = commandBar.Menu.Name.ToString().Trim();
+      	string tag = commandBar.Menu.Name.Trim();
         
         //look for the Call... menu item and remove
         Microsoft.Office.Core.CommandBarControl callMenuItem = FindMenuItem(commandBar.Menu.Controls, "Calranex." + tag + ".Call");
@@ -401,7 +401,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
     {
       foreach (OfficeCommandBar command in menuList)
       {
-        string tag = command.Menu.Name.ToString().Trim();
+        string tag = command.Menu.Name.Trim();
         
         if(log.IsDebugEnabled) log.DebugFormat("UpdateMenuItems - Updating for: " + tag);
                 //display the correct "Call..." menu item
@@ -437,7 +437,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
               menuItem.Enabled = true;
               menuItem.Caption = callString;
             }
-            catch (System.Runtime.InteropServices.COMException ce)
+            catch (COMException ce)
             {
               if(log.IsDebugEnabled) log.DebugFormat(ce.ToString());
             }
@@ -476,7 +476,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
                 // 5551234". Longer selections show only their first 32 characters.
                 menuItem.Caption = callString + " - " + getDialString();
               }
-              catch (System.Runtime.InteropServices.COMException ce)
+              catch (COMException ce)
               {
                 if(log.IsDebugEnabled) log.DebugFormat(ce.ToString());
               }
@@ -486,7 +486,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
             {
               // The hyphen resource is expected to hold its own separator, since the number is
               // appended with no space.
-              menuItem2.Caption = callWithEditStringWithhyphen + getDialString() + "...";
+              menuItem2.Caption = callWithEditStringWithHyphen + getDialString() + "...";
             }
           }
         }
@@ -555,7 +555,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
       if(log.IsDebugEnabled) log.DebugFormat("Entering isMenuItemsNull");
       OfficeCommandBar commandBar = (OfficeCommandBar)menuList[0];
       if(log.IsDebugEnabled) log.DebugFormat("got command bar");
-      string tag = commandBar.Menu.Name.ToString().Trim();
+      string tag = commandBar.Menu.Name.Trim();
       if(log.IsDebugEnabled) log.DebugFormat("got menu name");
       //look for the Call with Edit menu item
       Microsoft.Office.Core.CommandBarControl callMenuItem2 = FindMenuItem(commandBar.Menu.Controls, "Calranex." + tag + ".EditAndCall");
@@ -569,7 +569,7 @@ namespace Calranex.ClickToCall.Addins.MicrosoftOffice
           return true;
         }
       }
-      catch (System.Runtime.InteropServices.COMException ce)
+      catch (COMException ce)
       {
         if(log.IsDebugEnabled) log.DebugFormat("IsMenuItemsNull Com Exception " + ce.ToString());
         return true;
