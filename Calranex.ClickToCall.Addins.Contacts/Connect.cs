@@ -33,7 +33,7 @@ namespace Calranex.ClickToCall.Addins.Contacts
         #region Private Fields
         private CommandBars _commandBars;
         private Microsoft.Office.Interop.Outlook.ExplorerClass _activeExplorer;
-        private bool _someFlag;
+        private bool _changingBar;
         #endregion
 
         #region Private Members
@@ -54,7 +54,7 @@ namespace Calranex.ClickToCall.Addins.Contacts
         private CommandBarPopup popup;
         private CommandBarControl CallWithEditBarControl;
         private bool barIsProtected = false;
-        private bool oldFlag = false;
+        private bool wasChangingBar = false;
         private static string calranexUCPolicyKey = @"SOFTWARE\Calranex\ClickToCall";
         /// <summary>
         /// This static initializer reads the policy key above, so calranexUCPolicyKey must stay
@@ -243,7 +243,7 @@ namespace Calranex.ClickToCall.Addins.Contacts
 
         #region Event Watcher Handling
         /// <summary>
-        /// Rebuilds the call submenu every time Outlook updates its command bars. _someFlag is set
+        /// Rebuilds the call submenu every time Outlook updates its command bars. _changingBar is set
         /// while this code edits the context bar, and those edits raise OnUpdate again. Returning
         /// early stops that recursion.
         /// </summary>
@@ -252,7 +252,7 @@ namespace Calranex.ClickToCall.Addins.Contacts
             if (log.IsDebugEnabled)
                 log.DebugFormat("Entering CommandBars_OnUpdate");
 
-            if (_someFlag)
+            if (_changingBar)
             {
                 return;
             }
@@ -357,7 +357,7 @@ namespace Calranex.ClickToCall.Addins.Contacts
 
         /// <summary>
         /// Wraps edits to a bar. Call it with false before changing the bar and with true
-        /// afterwards. The false call sets _someFlag so the edits are not re-entered through
+        /// afterwards. The false call sets _changingBar so the edits are not re-entered through
         /// OnUpdate, and it clears msoBarNoCustomize, because Office refuses to add controls to a
         /// bar that forbids customization. The true call puts both back.
         /// </summary>
@@ -365,20 +365,20 @@ namespace Calranex.ClickToCall.Addins.Contacts
         {
             if (restore) 
             {
-                _someFlag = oldFlag;
-                if ((bool)barIsProtected) 
+                _changingBar = wasChangingBar;
+                if (barIsProtected) 
                 {
                     bar.Protection = bar.Protection | Microsoft.Office.Core.MsoBarProtection.msoBarNoCustomize;
                 }
             }
             else 
             {
-                oldFlag = _someFlag;
-                _someFlag = true;
+                wasChangingBar = _changingBar;
+                _changingBar = true;
                 // Tests the msoBarNoCustomize bit on its own; other protection bits are left as
                 // they are.
-                barIsProtected = ((((int)bar.Protection) & ((int)Microsoft.Office.Core.MsoBarProtection.msoBarNoCustomize)) == ((int)Microsoft.Office.Core.MsoBarProtection.msoBarNoCustomize));
-                if ((bool)barIsProtected)
+                barIsProtected = (bar.Protection & MsoBarProtection.msoBarNoCustomize) == MsoBarProtection.msoBarNoCustomize;
+                if (barIsProtected)
                 {
                     bar.Protection &= ~Microsoft.Office.Core.MsoBarProtection.msoBarNoCustomize;
                 }
@@ -512,8 +512,8 @@ namespace Calranex.ClickToCall.Addins.Contacts
                 CommandBarButton controlButton;
 
                 CallBarControls = CallBar.Controls;
-                CommandBarControl Control = CallBarControls.Add(MsoControlType.msoControlButton, missing, missing, missing, true);
-                Control.Caption = label + " (" + phoneNumber + ")";
+                CommandBarControl control = CallBarControls.Add(MsoControlType.msoControlButton, missing, missing, missing, true);
+                control.Caption = label + " (" + phoneNumber + ")";
                 // The display name falls back from LastNameAndFirstName to FileAs, then to
                 // CompanyName. It stays null when all three are null.
                 string name = contact.LastNameAndFirstName;
@@ -529,11 +529,11 @@ namespace Calranex.ClickToCall.Addins.Contacts
                 ContactNumberDetails cnd = new ContactNumberDetails(name, phoneNumber, label);
 
                 ContactPhoneList.Add(cnd);
-                CallBarControlList.Add(Control);
+                CallBarControlList.Add(control);
                 // The tag ties the button back to its entry in ContactPhoneList. callButton_Click
                 // looks up the number through it because Office passes only the control.
-                Control.Tag = cnd.tag;
-                controlButton = (CommandBarButton)Control;
+                control.Tag = cnd.tag;
+                controlButton = (CommandBarButton)control;
                 controlButton.Click += CallNumberEvent;
 
                 // Without both images the button keeps its default caption-only style.
