@@ -18,16 +18,16 @@ namespace Calranex.ClickToCall.Addins.Contacts
     private int contactSelection = -1;
 
     /// <summary>
-    /// Constructor - initializes the component, and displays the preloaded in numbers in the combo box
+    /// Constructor - initializes the component, and displays the preloaded numbers in the combo box
     /// </summary>
-    /// <param name="ClickToCallCulture">Culture used for the localized texts</param>
-    /// <param name="ContactPhoneList">Phone numbers of the contacts</param>
-    public EditNumberForm(CultureInfo ClickToCallCulture, List<ContactNumberDetails> ContactPhoneList)
+    /// <param name="clickToCallCulture">Culture used for the localized texts</param>
+    /// <param name="contactPhoneList">Phone numbers of the contacts</param>
+    public EditNumberForm(CultureInfo clickToCallCulture, List<ContactNumberDetails> contactPhoneList)
     {
       // Must come before InitializeComponent, which reads currentCulture to look up the localized
       // texts.
-      currentCulture = ClickToCallCulture;
-      this.ContactPhoneList = ContactPhoneList;
+      currentCulture = clickToCallCulture;
+      this.ContactPhoneList = contactPhoneList;
       InitializeComponent();
 
       //If there's contact information - display it 
@@ -63,11 +63,11 @@ namespace Calranex.ClickToCall.Addins.Contacts
       if (this.PhoneNumberComboBox.SelectedIndex != -1)
       {
         contactSelection = this.PhoneNumberComboBox.SelectedIndex;
-        string ChosenNumber = ContactPhoneList[contactSelection].phoneNumber;
+        string chosenNumber = ContactPhoneList[contactSelection].phoneNumber;
         this.labelContactDetails.Text = ContactPhoneList[contactSelection].tag;
 
         //Change this in a delegate because the text update event is activated if the number is changed
-        this.PhoneNumberComboBox.BeginInvoke(new InvokeDelegate(ChangeComboBoxText), new object[] { ChosenNumber });
+        this.PhoneNumberComboBox.BeginInvoke(new InvokeDelegate(ChangeComboBoxText), new object[] { chosenNumber });
       }
     }
 
