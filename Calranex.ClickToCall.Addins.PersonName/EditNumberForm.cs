@@ -61,26 +61,26 @@ namespace Calranex.ClickToCall.Addins.PersonName
         /// <summary>
         /// Constructor - 
         /// </summary>
-        /// <param name="ClickToCallCurrentCulture"> The current culture is the the language of the operating system the Add-in is running on</param> 
-        /// <param name="ContactPhoneList"></param>
-        public EditNumberForm(CultureInfo ClickToCallCurrentCulture, ArrayList ContactPhoneList)
+        /// <param name="clickToCallCurrentCulture"> The current culture is the language of the operating system the Add-in is running on</param> 
+        /// <param name="contactPhoneList"></param>
+        public EditNumberForm(CultureInfo clickToCallCurrentCulture, ArrayList contactPhoneList)
         {
             // Must run before InitializeComponent, which loads the button, label and title texts
             // in this culture.
-            currentCulture = ClickToCallCurrentCulture;
+            currentCulture = clickToCallCurrentCulture;
             // Must be set before PhoneNumberComboBox.Text is assigned below, because that raises
             // TextChanged and PhoneNumberComboBox_TextUpdate reads this list.
-            this.ContactPhoneList = ContactPhoneList;
+            this.ContactPhoneList = contactPhoneList;
             InitializeComponent();
 
             if (ContactPhoneList.Count > 0)
             {
-                foreach (Entry VerbContact in ContactPhoneList)
+                foreach (Entry verbContact in ContactPhoneList)
                 {
                     // Item text is "name (number)". PhoneNumber and PhoneNumberComboBox_TextUpdate
                     // compare against this exact format, so change all three together.
-                    PhoneNumberComboBox.Items.Add(VerbContact.getName() +
-                        " (" + VerbContact.getNumber() + ")");
+                    PhoneNumberComboBox.Items.Add(verbContact.getName() +
+                        " (" + verbContact.getNumber() + ")");
                 }
 
                 // The first entry's bare number is shown; TextChanged selects the entry it matches.
@@ -91,7 +91,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
                 // Raises TextChanged. PhoneNumberComboBox_TextUpdate then rewrites the label for
                 // the last entry with this number.
                 PhoneNumberComboBox.Text = tempText;
-                ///put the cursoe at the begining
+                // put the cursor at the beginning
                 PhoneNumberComboBox.Select(0, 0);
 
             }
@@ -100,7 +100,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
                 // With no stored numbers the user has to type one, so the label prompts for it and
                 // there is no drop-down to open.
                 labelContactDetails.Text = locresources.GetString(
-                    EditNumberFormResourceKeys.TYPE_PHONE_NUMBER, currentCulture); ;
+                    EditNumberFormResourceKeys.TYPE_PHONE_NUMBER, currentCulture);
                 PhoneNumberComboBox.DropDownStyle = ComboBoxStyle.Simple;
 
             }
@@ -143,7 +143,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
             // Raises TextChanged. The bare number matches the entry, so the label keeps its
             // details and contactSelection stays as chosen.
             PhoneNumberComboBox.Text = change;
-            PhoneNumberComboBox.Select(0, 0); ///put the cursoe at the begining
+            PhoneNumberComboBox.Select(0, 0); // put the cursor at the beginning
         }
 
         /// <summary>
@@ -267,7 +267,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
         /// <param name="e">The object's args</param>
         private void EditNumberForm_Shown(object sender, System.EventArgs e)
         {
-            PhoneNumberComboBox.Select(0, 0);///put the cursoe at the begining
+            PhoneNumberComboBox.Select(0, 0);// put the cursor at the beginning
         }
 
         #region Recommended by Microsoft components

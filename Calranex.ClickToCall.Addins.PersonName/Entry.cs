@@ -2,9 +2,6 @@ using System;
 using log4net;
 using Redemption;
 
-/// <summary>
-/// Summary description for Entry.
-/// </summary>
 namespace Calranex.ClickToCall.Addins.PersonName
 {
 	/// <summary>
@@ -21,7 +18,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
         /// A phone type constant from SmartTagAction (1 to 11), or -1 when the entry has no number
         /// and callers should skip it.
         /// </summary>
-        private int VerbID;
+        private int verbID;
         private string resolverName = null;
         private string number = String.Empty;
 
@@ -33,7 +30,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
         {            
             // Placeholder with empty strings. SmartTagAction.createArray builds it with id -1 for
             // phone types that have no number.
-            VerbID = id;
+            verbID = id;
             resolverName = String.Empty;
             name = String.Empty;
             number = String.Empty;
@@ -45,9 +42,9 @@ namespace Calranex.ClickToCall.Addins.PersonName
         /// </summary>
         public Entry(int id, string resolveName, string readableName)
         {
-            // VerbID and resolverName must be set before resolveNumber, which picks the field by
-            // VerbID and looks up resolverName.
-            VerbID = id;
+            // verbID and resolverName must be set before resolveNumber, which picks the field by
+            // verbID and looks up resolverName.
+            verbID = id;
             resolverName = resolveName;
             name = readableName;
             number = resolveNumber();
@@ -55,7 +52,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
             // No number was found, so the entry keeps its names but is marked -1.
             if (number == null || number.Length <= 0)
             {
-                VerbID = -1;
+                verbID = -1;
             }
         }
 
@@ -74,13 +71,12 @@ namespace Calranex.ClickToCall.Addins.PersonName
                 // does this eleven times per new name.
                 RDOSession session = new RDOSession();
                 session.Logon(null, null, false, false, 0, true);
-                RDOAddressEntry rdoRecipient = null;
                 // Any failure from here on ends in the empty catch and leaves number empty. This
                 // includes an absent field whose null value hits ToString.
-                rdoRecipient = session.AddressBook.ResolveName(resolverName, false, 0);
+                RDOAddressEntry rdoRecipient = session.AddressBook.ResolveName(resolverName, false, 0);
 
                 // An ID outside 1 to 11 matches no case and leaves number empty.
-                switch (VerbID)
+                switch (verbID)
                 {
                     case SmartTagAction.ASSISTANT:
                         {
@@ -155,7 +151,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
         /// <returns> int </returns>
         public int getVerbID()
         {          
-            return VerbID;
+            return verbID;
         }
 
         /// <summary>

@@ -489,7 +489,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
             if (log.IsDebugEnabled) log.DebugFormat("Entering get_VerbCaptionFromID2");
             try
             {
-                string TmpStr = string.Empty;
+                string caption = string.Empty;
                 // The .11 and .12 ProgIDs of Word, Access, Excel and PowerPoint get only empty
                 // captions. Other hosts get the menu.
                 if (ApplicationName.Equals("Word.Application.11")
@@ -544,21 +544,21 @@ namespace Calranex.ClickToCall.Addins.PersonName
                 }
                 else
                 {
-                    // Placeholders carry -1 and leave TmpStr empty. Otherwise the caption is
+                    // Placeholders carry -1 and leave caption empty. Otherwise the caption is
                     // ENTRY_PREFIX plus e.g. "Mobile (123)".
                     if (arrayOfEntries[VerbID].getVerbID()
                     != -1)
                     {
-                        TmpStr = arrayOfEntries[VerbID].getName() +
+                        caption = arrayOfEntries[VerbID].getName() +
                         " (" + arrayOfEntries[VerbID].getNumber() + ")";                       
                     }
-                    // SHOW_PHONE_NUMBER is true, so TmpStr is returned even when empty.
-                    if (TmpStr.Length != 0 || SHOW_PHONE_NUMBER)
+                    // SHOW_PHONE_NUMBER is true, so caption is returned even when empty.
+                    if (caption.Length != 0 || SHOW_PHONE_NUMBER)
                     {
-                        if (log.IsDebugEnabled) log.DebugFormat("Populating the menu with: " + TmpStr);
+                        if (log.IsDebugEnabled) log.DebugFormat("Populating the menu with: " + caption);
                         if (log.IsDebugEnabled) log.DebugFormat("Exiting get_VerbCaptionFromID2");
 
-                        return TmpStr;
+                        return caption;
                     }
                 }
 
@@ -584,7 +584,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
         /// <param name="text"> the text which was sent from the office engine, it is the contact name from the outlook database</param>
         private void createArray(string text)
         {
-            if (log.IsDebugEnabled) log.DebugFormat("Entering initialiseArray");            
+            if (log.IsDebugEnabled) log.DebugFormat("Entering createArray");            
             // Every slot 1 to 11 gets a real entry or a -1 placeholder, so callers can call
             // getVerbID without a null check. Slot 0 stays null.
             arrayOfEntries = new Entry[maxValue];
@@ -641,7 +641,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
                     arrayOfEntries[index] = new Entry(-1);
                 }
             }            
-            if (log.IsDebugEnabled) log.DebugFormat("Exiting initialiseArray");
+            if (log.IsDebugEnabled) log.DebugFormat("Exiting createArray");
         }
 
         /// <summary>
@@ -654,7 +654,7 @@ namespace Calranex.ClickToCall.Addins.PersonName
             {
                 // Default locale ID, kept when the key is missing, the value is not a string, or
                 // it does not parse.
-                int ClickToCallLocaleValue = 1033;
+                int localeValue = 1033;
 
                 try
                 {
@@ -666,13 +666,13 @@ namespace Calranex.ClickToCall.Addins.PersonName
                         string language = (string)rk.GetValue("Language", 1033);
 
                         // Expects decimal text, e.g. "1036" gives 1036.
-                        ClickToCallLocaleValue = int.Parse(language);
+                        localeValue = int.Parse(language);
                     }
                 }
                 catch (Exception)
                 {
                 }
-                return ClickToCallLocaleValue;
+                return localeValue;
             }
         }
     }
