@@ -244,7 +244,7 @@ namespace PersonNameDisplay
             Hide();
         }
 
-        // When the call commands are clickedit makes the call
+        // When the call commands are clicked it makes the call
         private void toolAssistant_Click(object sender, EventArgs e)
         {
             // The index matches this type's switch case. The item is only visible when createArray

@@ -57,16 +57,15 @@ namespace PersonNameDisplay
         /// </summary>
         public override void ShowOOUI(string bstrName, int iInputType, int xLeft, int yTop)
         {
-            // These hold screen coordinates, not a size.
-            int width      = Form.MousePosition.X - 8;
-            int height     = Form.MousePosition.Y - 8;
+            int left       = Form.MousePosition.X - 8;
+            int top        = Form.MousePosition.Y - 8;
             NameServer ns  = NameServer.Instance();
             CallMenu menu  = ns.getMenuFor(bstrName);
 
             // A name with no menu built for it gets a message box instead.
             if (menu != null)
             {
-                menu.SetDesktopLocation(width, height);
+                menu.SetDesktopLocation(left, top);
                 menu.Show();
             }
             else

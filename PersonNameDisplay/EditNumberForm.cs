@@ -130,13 +130,13 @@ namespace PersonNameDisplay
 
         public delegate void InvokeDelegate(string change);
 
-        public EditNumberForm(CultureInfo ClickToCallCurrentCulture, ArrayList ContactPhoneList)
+        public EditNumberForm(CultureInfo clickToCallCurrentCulture, ArrayList contactPhoneList)
         {
             // Must come before InitializeComponent, which reads currentCulture for the button and
             // title texts.
-            currentCulture = ClickToCallCurrentCulture; 
+            currentCulture = clickToCallCurrentCulture;
             
-            this.ContactPhoneList = ContactPhoneList;
+            this.ContactPhoneList = contactPhoneList;
 
             this.InitializeComponent();
 
@@ -276,7 +276,7 @@ namespace PersonNameDisplay
                 labelContactDetails.Text = locresources.GetString(EditNumberFormResourceKeys.CALL_THIS_NUMBER, currentCulture);
 
                 // contactSelection is used to index into ContactPhoneList to figure out
-                // PhoneNumer, PhoneType etc.  -1 tells them to use the typed text
+                // PhoneNumber, PhoneType etc.  -1 tells them to use the typed text
                 contactSelection = -1;
             }
         }

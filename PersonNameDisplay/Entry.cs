@@ -10,7 +10,7 @@ namespace PersonNameDisplay
     public class Entry
     {
         private string name;
-        private int VerbID;
+        private int verbID;
         private string resolverName = null;
 
         private string number = String.Empty;
@@ -21,7 +21,7 @@ namespace PersonNameDisplay
         /// </summary>
         public Entry(int id)
         {
-            this.VerbID = id;
+            this.verbID = id;
             resolverName = String.Empty;
             name = String.Empty;
             number = String.Empty;
@@ -33,14 +33,14 @@ namespace PersonNameDisplay
         /// </summary>
         public Entry(int id, String resolveName, String readableName)
         {
-            this.VerbID = id;
+            this.verbID = id;
             this.resolverName = resolveName;
             name = readableName;
 
             number = resolveNumber();
             if(number == null || number.Length <= 0)
             {
-                this.VerbID = -1;
+                this.verbID = -1;
             }
         }
 
@@ -60,7 +60,7 @@ namespace PersonNameDisplay
                 RDOAddressEntry address = session.AddressBook.ResolveName(resolverName);
                 // Verb IDs 1 to 11 each select one address entry field; any other ID leaves the
                 // number empty.
-                switch (VerbID)
+                switch (verbID)
                 {
                     case 1:
                         number = address.get_Fields(976093214).ToString();
@@ -118,7 +118,7 @@ namespace PersonNameDisplay
 
         public int getVerbID()
         {
-            return VerbID;
+            return verbID;
         }
 
         public String getName()
