@@ -53,40 +53,40 @@ namespace Calranex.ClickToCall.ClickToCall
 
         private void server_onMessageReceived(int socketId, String receiveInterface, int messageType, FlatmapList flatmap)
         {
-            String companyName = "unspecified";
-            // Each optional field takes its first occurrence only; a missing company becomes
+            String clientType = "unspecified";
+            // Each optional field takes its first occurrence only; a missing client type becomes
             // "unspecified", other missing fields become empty strings.
-            if (flatmap.Contains(IClickToCall_Params.CLIENT_TYPE)) companyName = flatmap.Find(IClickToCall_Params.CLIENT_TYPE, 1).dataValue as string;
+            if (flatmap.Contains(IClickToCall_Params.CLIENT_TYPE)) clientType = flatmap.Find(IClickToCall_Params.CLIENT_TYPE, 1).dataValue as string;
 
-            String domainName = String.Empty;
-            if (flatmap.Contains(IClickToCall_Params.REQUEST_TIME)) domainName = flatmap.Find(IClickToCall_Params.REQUEST_TIME, 1).dataValue as string;
+            String requestTime = String.Empty;
+            if (flatmap.Contains(IClickToCall_Params.REQUEST_TIME)) requestTime = flatmap.Find(IClickToCall_Params.REQUEST_TIME, 1).dataValue as string;
 
             UTF8Encoding enc = new UTF8Encoding();
 
-            String intoUtf = String.Empty;
-            // INTO, FROM and SUBJECT arrive as UTF-8 byte arrays, not strings, so they must be
-            // decoded here.
-            if (flatmap.Contains(IClickToCall_Params.PHONE_NUMBER)) intoUtf = enc.GetString(flatmap.Find(IClickToCall_Params.PHONE_NUMBER, 1).dataValue as Byte[]);
+            String phoneNumber = String.Empty;
+            // The number, its type and the contact name arrive as UTF-8 byte arrays, not strings,
+            // so they must be decoded here.
+            if (flatmap.Contains(IClickToCall_Params.PHONE_NUMBER)) phoneNumber = enc.GetString(flatmap.Find(IClickToCall_Params.PHONE_NUMBER, 1).dataValue as Byte[]);
 
-            String fromUtf = String.Empty;
-            if (flatmap.Contains(IClickToCall_Params.PHONE_NUMBER_TYPE)) fromUtf = enc.GetString(flatmap.Find(IClickToCall_Params.PHONE_NUMBER_TYPE, 1).dataValue as Byte[]);
+            String phoneNumberType = String.Empty;
+            if (flatmap.Contains(IClickToCall_Params.PHONE_NUMBER_TYPE)) phoneNumberType = enc.GetString(flatmap.Find(IClickToCall_Params.PHONE_NUMBER_TYPE, 1).dataValue as Byte[]);
 
-            String subjectUtf = String.Empty;
-            if (flatmap.Contains(IClickToCall_Params.CONTACT_NAME)) subjectUtf = enc.GetString(flatmap.Find(IClickToCall_Params.CONTACT_NAME, 1).dataValue as Byte[]);
+            String contactName = String.Empty;
+            if (flatmap.Contains(IClickToCall_Params.CONTACT_NAME)) contactName = enc.GetString(flatmap.Find(IClickToCall_Params.CONTACT_NAME, 1).dataValue as Byte[]);
 
             String logging = String.Empty;
             if (flatmap.Contains(IClickToCall_Params.MESSAGE)) logging = flatmap.Find(IClickToCall_Params.MESSAGE, 1).dataValue as string;
 
             IpcCommandInfo commandInfo = new IpcCommandInfo
-                                                (companyName,
-                                                domainName,
-                                                 intoUtf,
-                                                 fromUtf,
-                                                 subjectUtf);
+                                                (clientType,
+                                                requestTime,
+                                                 phoneNumber,
+                                                 phoneNumberType,
+                                                 contactName);
             // Every known message is acknowledged before its handler runs, so the client gets its
             // ACK even if the handler blocks or throws. Unknown types get no ACK and are only
             // logged.
-            switch ((int)messageType)
+            switch (messageType)
             {
                 case IClickToCall_Messages.NEW_CALL:
                     SendActionAck(socketId);
