@@ -19,17 +19,17 @@ namespace Calranex.ClickToCall.ClickToCall
         /// <summary>
         /// Accepts a server certificate only when the TLS handshake reports no policy errors.
         /// </summary>
-        public bool clickToCallCertificateValidation(object sender, System.Security.Cryptography.X509Certificates.X509Certificate cert, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors Errors)
+        public bool clickToCallCertificateValidation(object sender, System.Security.Cryptography.X509Certificates.X509Certificate cert, System.Security.Cryptography.X509Certificates.X509Chain chain, SslPolicyErrors errors)
         {
-            return Errors == SslPolicyErrors.None;
+            return errors == SslPolicyErrors.None;
         }
         private delegate void onErrorNotifierDelegate(String errorString);
 
         private ClickToCallConfig config = null;
 
-        public ClickToCallDialer(string severAndPort)
-            : base(severAndPort) { 
-            log.Debug("ClickToCallDialer  server and port" + severAndPort);
+        public ClickToCallDialer(string serverAndPort)
+            : base(serverAndPort) { 
+            log.Debug("ClickToCallDialer  server and port" + serverAndPort);
             config = ClickToCallConfig.Instance;
             // This callback is process-wide, so it affects every HTTPS connection in the process,
             // not only this dialer's.

@@ -105,7 +105,7 @@ namespace Calranex.ClickToCall.ClickToCall
         private string emErrorString = "The call failed. \n Please ensure that you are logged into your extension mobility device.";
         private string selectPhoneMessage = "No Phone has been selected for use with Calranex Click-To-Call\n Select a phone to control from the Click-To-Call System Tray Application";
         private string ipcError = "Calranex Click-To-Call cannot detect Calranex IP Communicator.\n Please ensure it is running or select another phone from the Calranex Click To Call System Tray application";
-        private string requirmentsError = "Calranex Click-To-Call is not fully configured.";
+        private string requirementsError = "Calranex Click-To-Call is not fully configured.";
         private string configErrorMessage = "Webdialer is not configured correctly";
         private static string CLICKTOCALL_TITLE = "Calranex Click-To-Call";
         private string calranexIpCommunicator = "Calranex IP Communicator";
@@ -192,7 +192,7 @@ namespace Calranex.ClickToCall.ClickToCall
             serviceHost.Open();
             RestEventsManager.Instance.RestMakeCall += new EventHandler<RestEventsManager.RestMakeCallEventArgs>(restEvents_MakeCall);
 
-            stripExePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location.ToString());
+            stripExePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
             ParentHelpFolder = Path.Combine(stripExePath, HELP_FOLDER);
             LanguageHelpFolder = Path.Combine(ParentHelpFolder, lang);
@@ -572,9 +572,7 @@ namespace Calranex.ClickToCall.ClickToCall
 
                 string regKey = "InstallSuccess";
 
-                object value1 = null;
-                value1 = subKey.GetValue(regKey);
-                int dotNetState = (int)value1;
+                int dotNetState = (int)subKey.GetValue(regKey);
 
                 if (log.IsInfoEnabled)
                     log.Info("Retrieving .Net key value succeeded :" + dotNetState + ":");
@@ -764,18 +762,18 @@ namespace Calranex.ClickToCall.ClickToCall
                     queryServiceForStatus = (int)pkey.GetValue("QueryServiceForStatus", queryServiceForStatus);
                     enableDynamicPresence = (int)pkey.GetValue("EnableDynamicPresence", enableDynamicPresence);
 
-                    RegistryKey subkey5 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(keyName1 + keyName2 + keyName3, true);
-                    if (subkey5 == null)
+                    RegistryKey userPersonaMenuKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(keyName1 + keyName2 + keyName3, true);
+                    if (userPersonaMenuKey == null)
                     {
                         if (log.IsDebugEnabled)
                             log.Debug(keyName1 + keyName2 + keyName3 + "not found, creating it");
-                        subkey5 = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyName1 + keyName2 + keyName3);
+                        userPersonaMenuKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyName1 + keyName2 + keyName3);
                     }
-                    subkey5.SetValue("SmartTags", smartTags, RegistryValueKind.DWord);
-                    subkey5.SetValue("Enabled", enabled, RegistryValueKind.DWord);
-                    subkey5.SetValue("RTCApplication", rtcApplication, RegistryValueKind.DWord);
-                    subkey5.SetValue("QueryServiceForStatus", queryServiceForStatus, RegistryValueKind.DWord);
-                    subkey5.SetValue("EnableDynamicPresence", enableDynamicPresence, RegistryValueKind.DWord);
+                    userPersonaMenuKey.SetValue("SmartTags", smartTags, RegistryValueKind.DWord);
+                    userPersonaMenuKey.SetValue("Enabled", enabled, RegistryValueKind.DWord);
+                    userPersonaMenuKey.SetValue("RTCApplication", rtcApplication, RegistryValueKind.DWord);
+                    userPersonaMenuKey.SetValue("QueryServiceForStatus", queryServiceForStatus, RegistryValueKind.DWord);
+                    userPersonaMenuKey.SetValue("EnableDynamicPresence", enableDynamicPresence, RegistryValueKind.DWord);
                 }
             }
             catch (Exception e)
@@ -798,16 +796,16 @@ namespace Calranex.ClickToCall.ClickToCall
                     enablePresence = (int)imkey.GetValue("EnablePresence", enablePresence);
                     setOnlineStatusLevel = (int)imkey.GetValue("SetOnlineStatusLevel", setOnlineStatusLevel);
 
-                    RegistryKey subkey7 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(keyName1 + keyName2 + keyName4, true);
-                    if (subkey7 == null)
+                    RegistryKey userIMKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(keyName1 + keyName2 + keyName4, true);
+                    if (userIMKey == null)
                     {
                         if (log.IsDebugEnabled)
                             log.Debug(keyName1 + keyName2 + keyName4 + "not found, creating it");
-                        subkey7 = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyName1 + keyName2 + keyName4);
+                        userIMKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyName1 + keyName2 + keyName4);
                     }
-                    subkey7.SetValue("Enabled", enabled, RegistryValueKind.DWord);
-                    subkey7.SetValue("EnablePresence", enablePresence, RegistryValueKind.DWord);
-                    subkey7.SetValue("SetOnlineStatusLevel", setOnlineStatusLevel, RegistryValueKind.DWord);
+                    userIMKey.SetValue("Enabled", enabled, RegistryValueKind.DWord);
+                    userIMKey.SetValue("EnablePresence", enablePresence, RegistryValueKind.DWord);
+                    userIMKey.SetValue("SetOnlineStatusLevel", setOnlineStatusLevel, RegistryValueKind.DWord);
                 }
             }
             catch (Exception e)
@@ -827,13 +825,13 @@ namespace Calranex.ClickToCall.ClickToCall
                 if (val == 0)
                 {
                     // this is the first time the app has ran so show the quick start user guide
-                    string strExePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location.ToString());
+                    string strExePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-                    string help1 = Path.Combine(strExePath, HELP_FOLDER);
-                    string help2 = Path.Combine(help1, Calranex.ClickToCall.Common.i18n.Locale.Instance.CurrentCulture.Name);
-                    string help3 = Path.Combine(help2, HELP_FOLDER);
-                    string help4 = Path.Combine(help3, CLICK2CALL_HELP_FOLDER);
-                    string help = Path.Combine(help4, HELP_START);
+                    string parentHelpFolder = Path.Combine(strExePath, HELP_FOLDER);
+                    string languageHelpFolder = Path.Combine(parentHelpFolder, Calranex.ClickToCall.Common.i18n.Locale.Instance.CurrentCulture.Name);
+                    string subHelpFolder = Path.Combine(languageHelpFolder, HELP_FOLDER);
+                    string click2CallHelpFolder = Path.Combine(subHelpFolder, CLICK2CALL_HELP_FOLDER);
+                    string help = Path.Combine(click2CallHelpFolder, HELP_START);
                     try
                     {
                         Version browserVersion;
@@ -841,7 +839,7 @@ namespace Calranex.ClickToCall.ClickToCall
                             browserVersion = browser.Version;
                         if (browserVersion.Major >= 6)
                         {
-                            Process.Start("IExplore.exe", help.ToString());
+                            Process.Start("IExplore.exe", help);
                         }
                         else
                         {
@@ -911,7 +909,7 @@ namespace Calranex.ClickToCall.ClickToCall
             emErrorString = resources.GetString(ClickToCallFormResourceKeys.WD_ERROR_EM_CALL_FAILURE, i18n.CurrentCulture);
             selectPhoneMessage = resources.GetString(ClickToCallFormResourceKeys.CLICK_CALL_MESSAGE_SELECT_PHONE);
             ipcError = resources.GetString(ClickToCallFormResourceKeys.CLICK_CALL_MESSAGE_IPC_NOT_RUNNING, i18n.CurrentCulture);
-            requirmentsError = resources.GetString(ClickToCallFormResourceKeys.REQUIREMENTS_ERROR, i18n.CurrentCulture);
+            requirementsError = resources.GetString(ClickToCallFormResourceKeys.REQUIREMENTS_ERROR, i18n.CurrentCulture);
             configErrorMessage = resources.GetString(ClickToCallFormResourceKeys.INCORRECT_CONFIG_MESSAGE, i18n.CurrentCulture);
 
             calranexUnifiedClickToCallPreferencesToolStripMenuItem.Text = resources.GetString(ClickToCallFormResourceKeys.CLICK_CALL_SYS_TRAY_MENU_PREFERENCES, i18n.CurrentCulture);
@@ -1073,11 +1071,11 @@ namespace Calranex.ClickToCall.ClickToCall
             string strExePath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             string filename = System.IO.Path.Combine(strExePath, "clicktocall_outlookaddin.dll");
             bool file_exist = System.IO.File.Exists(filename);
-            if (file_exist == false)
+            if (!file_exist)
             {
                 filename = System.IO.Path.Combine(strExePath, "clicktocall_smarttag.dll");
                 file_exist = System.IO.File.Exists(filename);
-                if (file_exist == false)
+                if (!file_exist)
                 {
                     this.call1ToolStripMenuItem.Enabled = false;
                     this.call2ToolStripMenuItem.Enabled = false;
@@ -1141,7 +1139,7 @@ namespace Calranex.ClickToCall.ClickToCall
             refreshSelectPhones(readMenuItems, settings.deviceName, settings.lineNumber);
         }
 
-        private ToolStripMenuItem getCheckedPhonePhoneStripMenuItem()
+        private ToolStripMenuItem getCheckedPhoneStripMenuItem()
         {
             int start = contextMenuStripTray.Items.IndexOf(toolStripSeparator1);
             int end = contextMenuStripTray.Items.IndexOf(toolStripMenuItem2);
@@ -1373,8 +1371,7 @@ namespace Calranex.ClickToCall.ClickToCall
 
         private void outboundCalls_onOutboundCallsChanged()
         {
-            Stack temp = Stack.Synchronized(new Stack(outboundCalls.Calls.Count));
-            temp = outboundCalls.Calls.Clone() as Stack;
+            Stack temp = outboundCalls.Calls.Clone() as Stack;
 
             int counter = 0;
 
@@ -1683,9 +1680,9 @@ namespace Calranex.ClickToCall.ClickToCall
             if (log.IsInfoEnabled)
                 log.Info("action - new get|Profile: " + commandInfo.GetData());
 
-            string intport = config.GetWebDialerServerPort();
-            intport = intport.Substring(intport.IndexOf(":"));
-            ClickToCallDialer dialer = new ClickToCallDialer(webdialer + intport);
+            string portSuffix = config.GetWebDialerServerPort();
+            portSuffix = portSuffix.Substring(portSuffix.IndexOf(":"));
+            ClickToCallDialer dialer = new ClickToCallDialer(webdialer + portSuffix);
 
             if (log.IsDebugEnabled)
                 log.Info("getProfile call through WD");
@@ -1886,7 +1883,7 @@ namespace Calranex.ClickToCall.ClickToCall
             isShowingSettings = true;
 
             settingsForm = new PreferencesForm();
-            settingsForm.setClickToCallRefernece(this);
+            settingsForm.setClickToCallReference(this);
 
             //hide the about box to make room for the window
             CloseAboutBoxDialog();
@@ -1915,7 +1912,7 @@ namespace Calranex.ClickToCall.ClickToCall
                         browserVersion = browser.Version;
                     if (browserVersion.Major >= 6)
                     {
-                        Process.Start("IExplore.exe", userHelpIndex.ToString());
+                        Process.Start("IExplore.exe", userHelpIndex);
                     }
                     else
                     {   //Code below will open file using default handler
@@ -2042,7 +2039,7 @@ namespace Calranex.ClickToCall.ClickToCall
             if (!IsCCMCIPConfigured(settings) || !IsCCMConfigured(settings))
             {
                 onErrorNotifierDelegate del = new onErrorNotifierDelegate(ShowErrorNotifier);
-                this.BeginInvoke(del, requirmentsError);
+                this.BeginInvoke(del, requirementsError);
                 if (isSettingScreenRequired)
                 {
                     ShowSettings();
@@ -2180,13 +2177,13 @@ namespace Calranex.ClickToCall.ClickToCall
             string clipBoardPhoneNumber = GetNumbersOnly(clipBoardText);
             if (log.IsDebugEnabled)
                 log.Debug("Clipboard phoneNumber is:" + clipBoardPhoneNumber);
-            List<ContactNumberDetails> CallRecords = new List<ContactNumberDetails>();
+            List<ContactNumberDetails> callRecords = new List<ContactNumberDetails>();
             foreach (CallRecord outboundCall in outboundCalls.Calls)
             {
                 ContactNumberDetails cd = new ContactNumberDetails(outboundCall.name, outboundCall.phoneNumber, outboundCall.phoneType);
-                CallRecords.Add(cd);
+                callRecords.Add(cd);
             }
-            EditNumberForm enfrm = new EditNumberForm(clipBoardText, CallRecords);
+            EditNumberForm enfrm = new EditNumberForm(clipBoardText, callRecords);
             if (enfrm.ShowDialog() == DialogResult.OK && enfrm.PhoneNumber != string.Empty)
             {
                 IpcCommandInfo info = new IpcCommandInfo(CLICKTOCALL_TITLE, DateTime.Now.ToString(FILE_TIMESTAMP_FORMAT), enfrm.PhoneNumber, enfrm.PhoneType, enfrm.ContactName);

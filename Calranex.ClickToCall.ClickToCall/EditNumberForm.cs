@@ -55,9 +55,9 @@ namespace Calranex.ClickToCall.ClickToCall
             }
         }
         
-        public EditNumberForm(String phoneNumber, List<ContactNumberDetails> CallHistory)
+        public EditNumberForm(String phoneNumber, List<ContactNumberDetails> callHistory)
         {
-            this.CallHistory = CallHistory;
+            this.CallHistory = callHistory;
             InitializeComponent();
             useRightToLeft();
             buttonOK.Text = resources.GetString(ClickToCallFormResourceKeys.EDIT_NUMBER_FORM_OK,

@@ -98,11 +98,7 @@ namespace Calranex.ClickToCall.ClickToCall
         public static String MENU_PREFERENCES = root + ".MENU_PREFERENCES";
         public static String MENU_DESIGNER = root + ".MENU_DESIGNER";
         public static String MENU_DESIGNER_RINGTONE = root +".MENU_DESIGNER_RINGTONE";
-        /// <summary>
-        /// The key string ends in WALLPAPER, and that spelling is what the lookup uses, not the
-        /// field name.
-        /// </summary>
-        public static String MENU_DESIGNER_WALLPAPAER = root + ".MENU_DESIGNER_WALLPAPER";
+        public static String MENU_DESIGNER_WALLPAPER = root + ".MENU_DESIGNER_WALLPAPER";
         public static String MENU_CLICK_TO_DIAL = root + ".MENU_CLICK_TO_DIAL";
         public static String MENU_CLICK_TO_DIAL_RECENT = root + ".MENU_CLICK_TO_DIAL_RECENT";
         public static String MENU_CLICK_TO_DIAL_RECENT_CLEAR = root + ".MENU_CLICK_TO_DIAL_RECENT_CLEAR";

@@ -48,7 +48,7 @@ namespace Calranex.ClickToCall.ClickToCall
         private static string IP_COMMUNICATOR_PHONE_TYPE = "Calranex IP Communicator";
         private static string UPC_COMMUNICATOR_PHONE_TYPE = "Calranex Unified Personal Communicator";
         private static string UPC_START_DEVICE_NAME = "UPC";
-        private string SERACHING = string.Empty;
+        private string SEARCHING = string.Empty;
         private string NO_DEVICE = string.Empty;
         private string HAS_DEVICE = string.Empty;
 
@@ -60,7 +60,7 @@ namespace Calranex.ClickToCall.ClickToCall
         private string softPhoneLineNumber = null;
 		private bool softPhoneEMDevice = false;
         private ArrayList softPhonelines = new ArrayList();
-        List<Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow> softPhoneList = new List<Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow>();
+        List<PhoneList.PhoneDeviceRow> softPhoneList = new List<PhoneList.PhoneDeviceRow>();
 		private bool IsPhonesTabShowing = true;
 
         // UI Labels and Text
@@ -90,7 +90,7 @@ namespace Calranex.ClickToCall.ClickToCall
 
         private System.Windows.Forms.LinkLabel linkMoreOrLess;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
-        private Calranex.ClickToCall.ClickToCall.Preferences.PhoneList Phones;
+        private PhoneList Phones;
         private System.Windows.Forms.DataGridViewTextBoxColumn deviceNameDataGridViewTextBoxColumn;
         private System.Windows.Forms.DataGridView dataGridViewSoftPhones;
         private System.Windows.Forms.BindingSource softPhonesBindingSource;
@@ -217,7 +217,7 @@ namespace Calranex.ClickToCall.ClickToCall
             this.dataGridViewPhoneNumber = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.phoneDeviceBindingSource = new System.Windows.Forms.BindingSource(this.components);
             this.softPhonesBindingSource = new System.Windows.Forms.BindingSource(this.components);
-            this.Phones = new Calranex.ClickToCall.ClickToCall.Preferences.PhoneList();
+            this.Phones = new PhoneList();
             this.DialRulesTabPage = new System.Windows.Forms.TabPage();
             this.label8 = new System.Windows.Forms.Label();
             this.label7 = new System.Windows.Forms.Label();
@@ -1207,7 +1207,7 @@ namespace Calranex.ClickToCall.ClickToCall
             try
             {
                 bool update = false;
-                foreach (Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow r in softPhoneList)
+                foreach (PhoneList.PhoneDeviceRow r in softPhoneList)
                 {
                     // A phone is identified by device name plus line number together. On a match,
                     // only empty row fields are filled in, except Selected, which is always made
@@ -1243,7 +1243,7 @@ namespace Calranex.ClickToCall.ClickToCall
                 if (!update && !(phone.phoneType.Equals(UPC_COMMUNICATOR_PHONE_TYPE)
                     && (phone.deviceName.StartsWith(UPC_START_DEVICE_NAME))))
                 {
-                    Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow r = Phones.PhoneDevice.AddPhoneDeviceRow(phone.phoneType,
+                    PhoneList.PhoneDeviceRow r = Phones.PhoneDevice.AddPhoneDeviceRow(phone.phoneType,
                             phone.lineNumber, phone.phoneDescription, phone.softPhoneSelection, phone.deviceName,
                             phone.phoneAlias, phone.emDevice);
                     softPhoneList.Add(r);
@@ -1703,7 +1703,7 @@ namespace Calranex.ClickToCall.ClickToCall
         }
             
 
-        private int getFirstDeskPhoneLocation(List<Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow> softPhoneDevices)
+        private int getFirstDeskPhoneLocation(List<PhoneList.PhoneDeviceRow> softPhoneDevices)
         {
             String PhoneType = IP_COMMUNICATOR_PHONE_TYPE; // Calranex IP Communicator is the string to match
             
@@ -1720,7 +1720,7 @@ namespace Calranex.ClickToCall.ClickToCall
             return 0;
         }
 
-        private bool IsSingleDeskPhone(List<Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow> softPhoneDevices)
+        private bool IsSingleDeskPhone(List<PhoneList.PhoneDeviceRow> softPhoneDevices)
         {
             String PhoneType = IP_COMMUNICATOR_PHONE_TYPE; // Calranex IP Communicator is the string to match
             int count = 0;
@@ -1742,7 +1742,7 @@ namespace Calranex.ClickToCall.ClickToCall
         }
 
         // for setting the reference from the main Wizard Form
-        public void setClickToCallRefernece(ClickToCallForm clickToCallForm)
+        public void setClickToCallReference(ClickToCallForm clickToCallForm)
         {
             this.clickToCallFormReference = clickToCallForm;
         }
@@ -1903,12 +1903,12 @@ namespace Calranex.ClickToCall.ClickToCall
             }
         }
 
-        private bool IsSingleCIPC(List<Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow> softPhoneDevices)
+        private bool IsSingleCIPC(List<PhoneList.PhoneDeviceRow> softPhoneDevices)
         {
             return IsSinglePhoneType(IP_COMMUNICATOR_PHONE_TYPE, softPhoneDevices);
         }
 
-        private bool IsSinglePhoneType(String phoneType, List<Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow> softPhoneDevices)
+        private bool IsSinglePhoneType(String phoneType, List<PhoneList.PhoneDeviceRow> softPhoneDevices)
         {
             int count = 0;
             log.Debug("softPhoneDevices.phones.Length " + softPhoneDevices.Count);
@@ -1930,12 +1930,12 @@ namespace Calranex.ClickToCall.ClickToCall
 
 
 
-        private int GetFirstSoftPhoneLocation(List<Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow> softPhoneDevices)
+        private int GetFirstSoftPhoneLocation(List<PhoneList.PhoneDeviceRow> softPhoneDevices)
         {
             return GetFirstPhone(IP_COMMUNICATOR_PHONE_TYPE, softPhoneDevices);
         }
 
-        private int GetFirstPhone(String PhoneType, List<Calranex.ClickToCall.ClickToCall.Preferences.PhoneList.PhoneDeviceRow> softPhoneDevices)
+        private int GetFirstPhone(String PhoneType, List<PhoneList.PhoneDeviceRow> softPhoneDevices)
         {
             for (int i = 0; i < softPhoneDevices.Count; i++)
             {
@@ -1982,7 +1982,7 @@ namespace Calranex.ClickToCall.ClickToCall
                 devices.toggleEMPhone(true);
                 settings.EMUser = true;
             }
-			else if (ExtensionMobilityUserCheckbox.Checked == false)
+			else
 			{
                 devices.toggleEMPhone(false);
                 settings.EMUser = false;

@@ -154,9 +154,9 @@ namespace Calranex.ClickToCall.ClickToCall
                         removeUPCDevices();
                         mergeDevices();
                         removeDuplicateDevices();
-                        removeUnsupportedDevies();
-                        removeUnsupportedDeviesFromCIPCNoUPC();
-                        //check for extensiom mobility user
+                        removeUnsupportedDevices();
+                        removeUnsupportedDevicesFromCIPCNoUPC();
+                        //check for extension mobility user
                         if (isEMUser())
                         {
                             addPhone(createEMPhone());
@@ -906,7 +906,7 @@ namespace Calranex.ClickToCall.ClickToCall
             }
         }
 
-        private List<PhoneDetails> removeUnsupportedDeviesFromCIPCNoUPC()
+        private List<PhoneDetails> removeUnsupportedDevicesFromCIPCNoUPC()
         {
             lock (this)
             {
@@ -945,7 +945,7 @@ namespace Calranex.ClickToCall.ClickToCall
         }
 
         //Removes unsupported devices specified in our Unsupported Phone xml file
-        private List<PhoneDetails> removeUnsupportedDevies()
+        private List<PhoneDetails> removeUnsupportedDevices()
         {
             lock (this)
             {

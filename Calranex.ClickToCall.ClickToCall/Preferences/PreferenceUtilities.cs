@@ -40,10 +40,10 @@ namespace Calranex.ClickToCall.ClickToCall.Preferences
         /// Unlike the soft phone version, nothing is caught here, so a null list or a null element
         /// throws to the caller.
         /// </summary>
-        public static ArrayList convertPhoneDetailsToPhoneDeviceInfo(List<PhoneDetails> PhoneDetailsList)
+        public static ArrayList convertPhoneDetailsToPhoneDeviceInfo(List<PhoneDetails> phoneDetailsList)
         {
             ArrayList convertedList = new ArrayList();
-            foreach (PhoneDetails phone in PhoneDetailsList)
+            foreach (PhoneDetails phone in phoneDetailsList)
             {
                 PhoneDeviceInfo device = new PhoneDeviceInfo(phone.deviceName, phone.phoneType,
                     phone.phoneDescription, phone.softPhoneSelection, phone.lineNumber, phone.phoneAlias, phone.emDevice);
