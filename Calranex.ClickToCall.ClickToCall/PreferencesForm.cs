@@ -1002,12 +1002,12 @@ namespace Calranex.ClickToCall.ClickToCall
 			// This is true only when all four login fields still equal the values used for the
 			// last query. When any of them differs, the saved device choice and the Extension
 			// Mobility state are cleared, so a different account starts without them.
-			bool hasUserInfoChanged = currentUserName.CompareTo(textBoxUserName.Text) == 0
+			bool isUserInfoUnchanged = currentUserName.CompareTo(textBoxUserName.Text) == 0
 			    && currentUserPass.CompareTo(textBoxPassword.Text) == 0
 			    && currentCCMCIPAddress.CompareTo(textBoxCCMCIPAddress.Text) == 0
 			    && currentWebDialerAddress.CompareTo(textBoxCCMAddress.Text) == 0;
 	            
-			if (!hasUserInfoChanged)
+			if (!isUserInfoUnchanged)
 			{
 				settings.deviceName = "";
 				ExtensionMobilityUserCheckbox.Checked = false;
@@ -1025,7 +1025,7 @@ namespace Calranex.ClickToCall.ClickToCall
 		    Phones.PhoneDevice.Clear();
             
             loadingCircle.Visible = true;
-            loadingCircle.Active = true; ;
+            loadingCircle.Active = true;
             focusOnActiveTextField();
             // The device query runs off the UI thread so the dialog stays responsive while the
             // spinner shows.
@@ -1091,7 +1091,7 @@ namespace Calranex.ClickToCall.ClickToCall
             this.checkBoxUseSame.Text = resources.GetString(PreferencesResourceKeys.PREFERENCES_SERVICE_LOCATION_CKBOX, i18n.CurrentCulture);
             // The more/less toggle looks for the PREFERENCES_MORE_BUTTON text inside the link.
             // This text must contain it, or the first click will collapse instead of expand.
-            linkMoreOrLess.Text = resources.GetString(groupBoxCCM.Visible ? PreferencesResourceKeys.PREFERENCES_LESS_BUTTON : PreferencesResourceKeys.PREFERENCES_MORE_OPTIONS_BUTTON, i18n.CurrentCulture); ;
+            linkMoreOrLess.Text = resources.GetString(groupBoxCCM.Visible ? PreferencesResourceKeys.PREFERENCES_LESS_BUTTON : PreferencesResourceKeys.PREFERENCES_MORE_OPTIONS_BUTTON, i18n.CurrentCulture);
 
 
 			// Tab Page Labels
@@ -1337,7 +1337,7 @@ namespace Calranex.ClickToCall.ClickToCall
             string tempUserName = textBoxUserName.Text.Trim();
             string tempPassword = textBoxPassword.Text.Trim();
             string tempWebDialerService = textBoxCCMAddress.Text.Trim();
-            string tempUDSService = textBoxCCMCIPAddress.Text.Trim();
+            string tempCCMCIPService = textBoxCCMCIPAddress.Text.Trim();
 
             // check UserLogin here            
             if (!(clickToCallFormReference == null || clickToCallFormReference.isGetProfileSuccessful(ipcCommandInfo, tempUserName, tempPassword, tempWebDialerService)))
@@ -1352,7 +1352,7 @@ namespace Calranex.ClickToCall.ClickToCall
             // at the trimmed new values, re-queried, and written again, in that order.
             devices.writeFullPhonesSettings();
             devices.reset();
-            devices.updateSettings(tempUDSService, tempWebDialerService, settings.ccmPort, tempUserName, tempPassword);
+            devices.updateSettings(tempCCMCIPService, tempWebDialerService, settings.ccmPort, tempUserName, tempPassword);
 			devices.retrievePhones();
             devices.writeFullPhonesSettings();
 
